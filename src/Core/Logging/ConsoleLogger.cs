@@ -1,0 +1,45 @@
+using System;
+
+namespace Telveren.Core.Logging
+{
+	public class ConsoleLogger : AbstractLogger
+	{
+		public static ConsoleLogger DefaultInstance;
+
+		static ConsoleLogger()
+		{
+			DefaultInstance = new ConsoleLogger();
+			DefaultInstance.Name = "Console";
+		}
+
+		public enum DisplayFormat
+		{
+			MESSAGE,
+			DATE_NAME_MESSAGE
+		}
+
+		public DisplayFormat Format = DisplayFormat.DATE_NAME_MESSAGE;
+
+		public ConsoleLogger()
+		{
+			
+		}
+
+		public ConsoleLogger(string name, int level) : base(name, level)
+		{
+			
+		}
+
+		protected override void LogMessage(string category, string message)
+		{
+			switch (Format)
+			{
+				case DisplayFormat.DATE_NAME_MESSAGE:
+					break;
+				case DisplayFormat.MESSAGE:
+					break;
+			}
+			
+		}
+	}
+}

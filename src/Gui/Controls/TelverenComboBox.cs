@@ -1,0 +1,13 @@
+using System.Windows.Forms;
+
+namespace Telveren.Gui.Controls
+{
+    public class TelverenComboBox : ComboBox
+    {
+        public TelverenComboBox()
+            : base()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Telveren.Gui.Forms
+{
+    public partial class ControlForm : TelverenMenuForm
+    {
+        /// <summary>
+        /// Konstruktor.
+        /// </summary>
+        public ControlForm()
+        {
+            InitializeComponent();
+        }
+    }
+}

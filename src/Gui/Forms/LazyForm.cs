@@ -1,0 +1,69 @@
+namespace Telveren.Gui.Forms
+{
+    using System;
+
+    public class LazyForm
+    {
+        public string Ident;
+
+        private System.Type mk;
+        public System.Type Type
+        {
+            get
+            {
+                return mk;
+            }
+            set
+            {
+                mk = value;
+            }
+        }
+
+        public TelverenForm Form
+        {
+            get
+            {
+                if (_form == null)
+                {
+                    Load();
+                }
+                return _form;
+            }
+            set
+            {
+                _form = value;
+            }
+        }
+
+        public TelverenForm _form = null;
+
+        public LazyForm(System.Type type, string ident)
+        {
+            Form = null;
+            Type = type;
+            Ident = ident;
+            TelverenForm.RegisteredForms[ident] = this;
+        }
+
+
+        public void Load()
+        {
+            if (_form == null)
+            {
+                try
+                {
+                    _form = (TelverenForm)System.Activator.CreateInstance(Type);
+                    if (_form != null)
+                    {
+                        _form.Init();
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Globals.Logger.LogException(ex);
+                    Globals.HandleException(new System.Exception("Konnte " + Type.Name + " nicht laden.", ex));
+                }
+            }
+        }
+    }
+}

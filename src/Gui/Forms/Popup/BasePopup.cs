@@ -1,0 +1,14 @@
+namespace Telveren.Gui.Forms.Popup
+{
+    using System.Windows.Forms;
+    using Telveren.Tools;
+
+    public partial class BasePopup : Form
+    {
+        public BasePopup()
+        {
+            InitializeComponent();
+            MemoryTools.AddObjectToLeakTest(this);
+        }
+    }
+}
