@@ -39,12 +39,12 @@ namespace Telveren
         {
             try
             {
-                StyleProvider = new BasicStyleProvider();
+                StyleProvider = new CssStyleProvider();
             }
             catch (Exception e)
             {
                 Globals.Logger.LogException(e);
-                StyleProvider = new BasicStyleProvider();
+                StyleProvider = new CssStyleProvider();
             }
         }
     }

@@ -7,7 +7,6 @@
 using System;
 using System.Net.Sockets;
 using Telveren.Core;
-using Telveren.Core.Exceptions;
 namespace Telveren.Bluetooth
 {
     public class BluetoothSocket

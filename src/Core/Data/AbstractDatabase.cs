@@ -64,6 +64,10 @@ namespace Telveren.Core.Data
 
         public abstract void ExecuteStatement(string statement, bool onlyInMemory);
 
+        public abstract void ExecuteStatement(string statement, Dictionary<string, object> parameters);
+
+        public abstract DataTable GetDataTable(string sql, Dictionary<string, object> parameters);
+
         public abstract void closeHandle();
 
         public abstract T EntityQuery<T>(string query);

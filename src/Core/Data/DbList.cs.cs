@@ -8,14 +8,8 @@
  */
 using System;
 using System.Linq;
-using Telveren.Core.Exceptions;
 using Telveren.Core;
-using Telveren.Core.Extensions;
 using System.Xml.Serialization;
-using Telveren.Core.Math;
-using Telveren.Core.Reflection;
-using Telveren.Core.Base.Drawing;
-using Telveren.Core.Base.Gpu.Vertex;
 
 namespace Telveren.Core.Data
 {

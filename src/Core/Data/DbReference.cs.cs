@@ -6,16 +6,9 @@
  * their own static counter in the constructor, separate from the column and list attributes.
  */
 using System;
-using Telveren.Core.Exceptions;
 using Telveren.Core;
-using Telveren.Core.Extensions;
 using System.Xml.Serialization;
-using Telveren.Core.Math;
 using System.ComponentModel;
-using Telveren.Core.Reflection;
-using Telveren.Core.Base.Drawing;
-using Telveren.Core.Base.Gpu.Vertex;
-using Telveren.Core.Base;
 namespace Telveren.Core.Data
 {
     [AttributeUsage(AttributeTargets.Property)]

@@ -4,10 +4,7 @@
  * manager class handles it. Unlike the property-level attributes, it keeps no numbering counter.
  */
 using System;
-using Telveren.Core.Exceptions;
 using Telveren.Core;
-using Telveren.Core.Reflection;
-using Telveren.Core.Math;
 
 namespace Telveren.Core.Data
 {

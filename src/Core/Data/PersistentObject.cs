@@ -623,7 +623,7 @@ namespace Telveren.Core.Data
                 PropertyInfo info = e.Key;
                 DbColumn column = e.Value;
 
-                string name = info.Name;
+                string name = column.Name == null ? info.Name : column.Name;
                 object propValue = info.GetValue(this, null);
 
                 if (column.ReadOnly || column.ExcludeFromDiff)

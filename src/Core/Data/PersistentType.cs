@@ -1,4 +1,3 @@
-using Telveren.Core.Errorhandling;
 using Telveren.Gui.Forms;
 using System;
 using System.Collections.Generic;

@@ -2,14 +2,8 @@
  * Holds a column's SQL type name, optional length and nullability as a plain value object. The
  * constructor fills all three, and each can still be set afterwards.
  */
-using Telveren.Core.Exceptions;
 using Telveren.Core;
-using Telveren.Core.Extensions;
 using System.Xml.Serialization;
-using Telveren.Core.Math;
-using Telveren.Core.Reflection;
-using Telveren.Core.Base.Drawing;
-using Telveren.Core.Base.Gpu.Vertex;
 
 namespace Telveren.Core.Data
 {

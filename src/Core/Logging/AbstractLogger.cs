@@ -485,7 +485,7 @@ namespace Telveren.Core.Logging
 
         public LogLevel GetLogLevel()
         {
-            return null;
+            return LogLevel.Get(Level);
         }
 
         protected abstract void LogMessage(string category, string message);

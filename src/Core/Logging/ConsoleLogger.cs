@@ -35,8 +35,10 @@ namespace Telveren.Core.Logging
 			switch (Format)
 			{
 				case DisplayFormat.DATE_NAME_MESSAGE:
+					Console.WriteLine(DateTime.Now + " [" + Name + "] " + message);
 					break;
 				case DisplayFormat.MESSAGE:
+					Console.WriteLine(message);
 					break;
 			}
 			

@@ -1,4 +1,3 @@
-using Telveren.Gui.Controls.Models;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

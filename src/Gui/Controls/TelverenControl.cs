@@ -4,7 +4,6 @@ using System.Linq;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
-using Telveren.Util;
 using Telveren.Gui.Forms;
 
 namespace Telveren.Gui.Controls {

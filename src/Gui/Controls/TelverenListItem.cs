@@ -131,7 +131,7 @@ namespace Telveren.Gui.Controls
             label.Transparent = true;
             label.Font = new Font("Open Sans", fontSize, FontStyle.Regular);
             label.ForeColor = Color.Black;
-            label.ControlAlign = Gui.TelverenHorizontalAlign.Left;
+            label.ControlAlign = TelverenHorizontalAlign.Left;
             label.Size = new System.Drawing.Size(label.WidthToFont(), 30 + Owner.Margin);
             label.VerticalAlign = TelverenTextVerticalAlign.Middle;
             label.Click += OnItemClick;
@@ -165,7 +165,7 @@ namespace Telveren.Gui.Controls
             {
                 if (!isFirst)
                 {
-                    text += Environment.NewLine;
+                    text += System.Environment.NewLine;
                 }
                 else
                 {
@@ -193,7 +193,7 @@ namespace Telveren.Gui.Controls
             link.Text = s;
             link.Transparent = true;
             link.Font = new Font("Open Sans", 16, FontStyle.Regular);
-            link.ControlAlign = Gui.TelverenHorizontalAlign.Left;
+            link.ControlAlign = TelverenHorizontalAlign.Left;
             link.Size = new System.Drawing.Size(
                 new TelverenLabel(
                     s,

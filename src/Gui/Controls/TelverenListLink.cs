@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using Telveren.Gui.Controls;
 using Telveren.Gui.Forms;
-using Telveren.Hardware;
 
 namespace Telveren.Gui.Controls
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using Telveren.Tools;
 using Telveren.Core.Data;
-using Telveren.Core.Logger;
 using Telveren.Gui.Forms.Input;
 
 namespace Telveren.Gui.Controls

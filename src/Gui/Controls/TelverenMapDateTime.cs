@@ -4,7 +4,6 @@ using System.Globalization;
 
 using Telveren.Gui.Forms.Input;
 using Telveren.Tools;
-using Telveren.Core.Logger;
 
 namespace Telveren.Gui.Controls
 {

@@ -4,7 +4,6 @@ using System.Linq;
 
 using Telveren.Gui.Forms.Input;
 using Telveren.Tools;
-using Telveren.Core.Logger;
 
 namespace Telveren.Gui.Controls
 {
@@ -35,7 +34,7 @@ namespace Telveren.Gui.Controls
             string text = null;
             if (Value != null)
             {
-                string[] str = Regex.Split(Value.ToString(), Environment.NewLine);
+                string[] str = Regex.Split(Value.ToString(), System.Environment.NewLine);
                 text = StringTools.Wrap(str.First(), ValueLabel.Font, ValueLabel.Width).First();                    
             }
 

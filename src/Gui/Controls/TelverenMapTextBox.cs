@@ -6,7 +6,6 @@ using Telveren.Gui.Forms.Input;
 using Telveren.Gui.Forms.Popup;
 using Telveren.Tools;
 using Telveren.Core.Language;
-using Telveren.Core.Logger;
 
 namespace Telveren.Gui.Controls
 {

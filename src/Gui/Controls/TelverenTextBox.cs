@@ -103,7 +103,7 @@ namespace Telveren.Gui.Controls
                     {
                         Text = (s == null ? "" : s);
                     });
-                KeyboardForm.GetValue(x, DisplayName, Text, null, null, null, true, false, false, null, false, null, null, false, true, true);
+                KeyboardForm.GetValue(x, DisplayName, Text);
             }
             catch (Exception ex)
             {

@@ -40,18 +40,18 @@ namespace Telveren.Gui.Controls.Keyboard
             yPosition += buttonHeight + differenceLayout + differenceLayout;
             Buttons.Add(new SmoothButton(new Point(xPosition, yPosition), "Q"));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "W"));
-            Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "E", "{subKeyboard(" + UpperSpecialE.LayoutName + ")}", Layout.DefaultExecutionTimer));
+            Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "E", "{subKeyboard(" + UpperSpecialE.LayoutName + ")}", DefaultExecutionTimer));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "R"));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "T"));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "Z"));
-            Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "U", "{subKeyboard(" + UpperSpecialU.LayoutName + ")}", Layout.DefaultExecutionTimer));
+            Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "U", "{subKeyboard(" + UpperSpecialU.LayoutName + ")}", DefaultExecutionTimer));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "I"));
-            Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "O", "{subKeyboard(" + UpperSpecialO.LayoutName + ")}", Layout.DefaultExecutionTimer));
+            Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "O", "{subKeyboard(" + UpperSpecialO.LayoutName + ")}", DefaultExecutionTimer));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "P"));
 
             xPosition = 4;
             yPosition += buttonHeight + differenceLayout;
-            Buttons.Add(new SmoothButton(new Point(xPosition, yPosition), "A", "{subKeyboard(" + UpperSpecialA.LayoutName + ")}", Layout.DefaultExecutionTimer));
+            Buttons.Add(new SmoothButton(new Point(xPosition, yPosition), "A", "{subKeyboard(" + UpperSpecialA.LayoutName + ")}", DefaultExecutionTimer));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "S"));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "D"));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "F"));
@@ -60,11 +60,11 @@ namespace Telveren.Gui.Controls.Keyboard
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "J"));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "K"));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "L"));
-            Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), new Size(buttonWidth, buttonHeight), "backKey.png", "", "{backspace}", Layout.DefaultExecutionTimer));
+            Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), new Size(buttonWidth, buttonHeight), "backKey.png", "", "{backspace}", DefaultExecutionTimer));
 
             xPosition = 4;
             yPosition += buttonHeight + differenceLayout;
-            Buttons.Add(new SmoothButton(new Point(xPosition, yPosition), new Size(112, buttonHeight), "shiftActiveKey.png", "", "{changeLayout(qwertz)}", Layout.DefaultExecutionTimer));
+            Buttons.Add(new SmoothButton(new Point(xPosition, yPosition), new Size(112, buttonHeight), "shiftActiveKey.png", "", "{changeLayout(qwertz)}", DefaultExecutionTimer));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + 112), yPosition), "Y"));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "X"));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "C"));

@@ -60,7 +60,7 @@ namespace Telveren.Gui.Controls.Keyboard
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), ":"));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), ";"));
             Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), "©"));
-            Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), new Size(buttonWidth, buttonHeight), "backKey.png", "", "{backspace}", Layout.DefaultExecutionTimer));
+            Buttons.Add(new SmoothButton(new Point(xPosition += (offset + buttonWidth), yPosition), new Size(buttonWidth, buttonHeight), "backKey.png", "", "{backspace}", DefaultExecutionTimer));
 
             xPosition = 4;
             yPosition += buttonHeight + differenceLayout;

@@ -68,7 +68,7 @@ namespace Telveren.Gui.Controls.Keyboard
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), ":"));
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), ";"));
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), "©"));
-            Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), new Size(72, 56), "backKey.png", "", "{backspace}", Layout.DefaultExecutionTimer));
+            Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), new Size(72, 56), "backKey.png", "", "{backspace}", DefaultExecutionTimer));
 
 
             xPos = 4;
@@ -115,7 +115,7 @@ namespace Telveren.Gui.Controls.Keyboard
 
         public UpperSpecialA()
         {
-            Buttons.Add(new SmoothButton(new Point(0, 0), Text: "Ä"));
+            Buttons.Add(new SmoothButton(new Point(0, 0), text: "Ä"));
             Draw();
         }
     }
@@ -137,7 +137,7 @@ namespace Telveren.Gui.Controls.Keyboard
 
         public UpperSpecialE()
         {
-            Buttons.Add(new SmoothButton(new Point(0, 0), Text: "€"));
+            Buttons.Add(new SmoothButton(new Point(0, 0), text: "€"));
             Draw();
         }
     }
@@ -159,7 +159,7 @@ namespace Telveren.Gui.Controls.Keyboard
 
         public UpperSpecialO()
         {
-            Buttons.Add(new SmoothButton(new Point(0, 0), Text: "Ö"));
+            Buttons.Add(new SmoothButton(new Point(0, 0), text: "Ö"));
             Draw();
         }
     }
@@ -180,7 +180,7 @@ namespace Telveren.Gui.Controls.Keyboard
         }
         public UpperSpecialU()
         {
-            Buttons.Add(new SmoothButton(new Point(0, 0), Text: "Ü"));
+            Buttons.Add(new SmoothButton(new Point(0, 0), text: "Ü"));
             Draw();
         }
     }

@@ -18,9 +18,9 @@ namespace Telveren.Gui.Forms.Popup
 
             string pars = "\"" + titleText + "\" " + "\"" + infoText + "\" " + "\"" + actionText + "\" ";
             if (actionImagePath != "")
-                pars += "\"" + actionImagePath + "\"";
+                pars += "\"" + actionImagePath + "\" ";
             else
-                pars += "\"\"";
+                pars += "\"\" ";
 
             pars += "\"" + cancelText + "\" ";
             Process proc = Process.Start(@"/FFSDISK/startup/Programm/Question.exe", pars);

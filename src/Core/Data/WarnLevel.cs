@@ -1,0 +1,7 @@
+namespace Telveren.Core.Data
+{
+    public enum WarnLevel
+    {
+        Okay
+    }
+}

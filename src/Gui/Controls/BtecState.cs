@@ -1,0 +1,10 @@
+namespace Telveren.Gui.Controls
+{
+    public enum BtecState
+    {
+        btecStateUnknown,
+        btecStateChanged,
+        btecStateDownloaded,
+        btecStateUploaded
+    }
+}
