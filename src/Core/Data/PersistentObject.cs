@@ -640,11 +640,12 @@ namespace Telveren.Core.Data
                 PropertyInfo info = e.Key;
                 DbReference reference = e.Value;
 
-                if (reference.ExcludeFromDiff)
-                    continue;
-
                 string name = reference.MyField == null ? info.Name : reference.MyField;
                 IPersistent valueObj = (IPersistent)info.GetValue(this, null);
+
+                // lazy loaded references are ignored
+                if (reference.ExcludeFromDiff || (valueObj == null && !Resolved))
+                    continue;
                 object propValue = GetValue(valueObj, reference.ToField);
 
                 object existing = PersistentValues.ContainsKey(name) ? PersistentValues[name] : null;
