@@ -573,6 +573,7 @@ namespace Telveren.Gui.Controls
                 Content.Controls.Add(item);
 
                 SortedGuiControls.AddLast(item);
+                Items.Add(item);
             }
 
             Content.AutoFit();
