@@ -154,8 +154,7 @@ namespace Telveren.Tests
             InformationPopup.ShowSave("Gespeichert", "Daten gespeichert");
             Assert.True(InformationPopup.infoFormStatic.Visible);
             PressOk(InformationPopup.infoFormStatic);
-            Ui.Pump(200);
-            Assert.False(InformationPopup.infoFormStatic.Visible);
+            Assert.True(InformationPopup.infoFormStatic.IsClosed);
         }
 
         [Fact]
