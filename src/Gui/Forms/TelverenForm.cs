@@ -61,6 +61,7 @@ namespace Telveren.Gui.Forms
 			batteryImage.Transparent = true;
 
 			burgerMenu = new TelverenButton();
+			burgerMenu.Location = new Point(759, 2);
 			burgerMenu.Size = new Size(38, 48);
 			burgerMenu.ButtonStyle = TelverenButtonStyle.Text;
 			burgerMenu.Text = "≡";
