@@ -125,6 +125,7 @@ namespace Telveren.Tests
                 Type("we");
                 TelverenPanel suggestions = Reflect.Get<TelverenPanel>(Form(), "suggestionPanel");
                 Assert.Equal(new[] { "Werkstatt", "Wetter" }, suggestions.Controls.OfType<TelverenButton>().Select(b => b.Text));
+                Ui.Pump(50);
                 suggestions.Controls.OfType<TelverenButton>().First().TriggerClick(EventArgs.Empty);
                 Key("{enter}");
             }, "qwertz", null, new List<string> { "Werkstatt", "Lager", "Wetter" }));
