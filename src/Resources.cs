@@ -135,7 +135,7 @@ namespace Telveren
                 }
                 else if (File.Exists(fileNameWithLanguage))
                 {
-                    Images.Add(fileNameWithLanguage, new Bitmap(fileNameWithLanguage));
+                    Images.Add(fileNameWithLanguage, new Bitmap(new MemoryStream(File.ReadAllBytes(fileNameWithLanguage))));
                     image = fileNameWithLanguage;
                     img = Images[image];
                 }
@@ -145,7 +145,7 @@ namespace Telveren
                 }
                 else if (File.Exists(image))
                 {   
-                    Images.Add(image, new Bitmap(image));
+                    Images.Add(image, new Bitmap(new MemoryStream(File.ReadAllBytes(image))));
                     img = Images[image];
                 }
                 else

@@ -391,7 +391,7 @@ namespace Telveren.Gui.Controls {
 					Target.TargetLocation = new Point((Target==this?0:prevTarget.X) + Location.X, (Target==this?0:prevTarget.Y) + Location.Y);
 					((ITelverenControllable)Parent).PaintBackground(Target, e);
 				}
-			} else if((backColor2 == null) && (BackgroundImage == null)) {
+			} else if((backColor2 == null) && (BackgroundImage == null) && !Border) {
 				e.Graphics.Clear(BackColor);
 			} else {
 				String cacheIdentifier = _cacheIdentifier();

@@ -58,7 +58,7 @@ namespace Telveren.Gui.Controls
         public TelverenLabel(string text, bool transparent, EventHandler clickEvent)
             : this(text, transparent)
         {
-            Click += new EventHandler(clickEvent);
+            Click += clickEvent;
         }
 
         public TelverenLabel(string text, bool transparent, EventHandler clickEvent, Font font)
