@@ -174,6 +174,8 @@ namespace Telveren.Tests
                 {
                     Assert.NotEmpty(completed);
                     Assert.IsType<int>(completed.Last());
+                    torus.ScrollToElement(7, 0);
+                    Assert.Equal(7, torus.GetObject(torus.GetClosestControl(0)));
                     form.Close();
                 });
         }

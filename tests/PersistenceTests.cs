@@ -18,6 +18,16 @@ namespace Telveren.Tests
         public DateTime? LastSeen { get; set; }
     }
 
+    [DbTable(Name = "login")]
+    public class Login : PersistentObject
+    {
+        [DbColumn(IsPrimaryKey = true)]
+        public long Id { get; set; }
+
+        [DbReference(MyField = "account", ToField = "Login", DataManager = "Globals.UserManager")]
+        public Account Account { get; set; }
+    }
+
     public class PersistenceTests : IDisposable
     {
         private readonly SqliteDatabase db;
@@ -170,6 +180,11 @@ namespace Telveren.Tests
 
                 account.LastSeen = DateTime.Today;
                 Assert.False(account.IsDirty);
+
+                db.ExecuteStatement("CREATE TABLE login (Id INTEGER PRIMARY KEY, account VARCHAR(20)); INSERT INTO login VALUES (1, 'anna')");
+                Login login = db.Query<Login>(PersistentObject.createSelectStatement(db, typeof(Login))).Single();
+                login.ResolveRelations();
+                Assert.Equal("anna", login.Account.Login);
                 Assert.Throws<TelverenDataException>(() => DataManager.GetInstance("Globals.Nothing"));
             }
             finally
