@@ -98,12 +98,14 @@ namespace Telveren.Tests
             // the finger's y stays on the screen while the target moves under it
             int top = target.PointToScreen(Point.Empty).Y;
             Func<int, MouseEventArgs> at = y => new MouseEventArgs(MouseButtons.Left, 1, 50, top + y - target.PointToScreen(Point.Empty).Y, 0);
+            // the X server places moved windows asynchronously: give it time before each event
             Ui.Raise(target, "OnMouseDown", at(ys[0]));
             foreach (int y in ys.Skip(1))
             {
+                Ui.Pump(60);
                 Ui.Raise(target, "OnMouseMove", at(y));
-                Ui.Pump(20);
             }
+            Ui.Pump(60);
             if (beforeRelease != null)
                 beforeRelease();
             Ui.Raise(target, "OnMouseUp", at(ys[ys.Length - 1]));

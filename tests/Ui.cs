@@ -15,6 +15,8 @@ namespace Telveren.Tests
     {
         public static void Run(Action blockingCall, params Action[] steps)
         {
+            // keep the real pointer off the forms: windows that move under it get its motion events
+            Cursor.Position = new System.Drawing.Point(1023, 767);
             Exception failure = null;
             var queue = new Queue<Action>(steps);
             var timer = new System.Windows.Forms.Timer { Interval = 300 };
