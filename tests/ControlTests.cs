@@ -151,6 +151,7 @@ namespace Telveren.Tests
                     Assert.Equal(-row.Location.Y, list.Content.Location.Y);
                     form.Close();
                 });
+            list.GuiTimer.Stop();
         }
 
         [Fact]
@@ -171,15 +172,18 @@ namespace Telveren.Tests
                     Drag(torus, 150, 120, 90);
                     Assert.NotEqual(start, torus.Content.Location.Y);
                 },
-                () => Ui.Pump(3000),
                 () =>
                 {
+                    for (int wait = 0; torus.GuiTimer.Enabled && wait < 100; wait++)
+                        Ui.Pump(50);
+                    Assert.False(torus.GuiTimer.Enabled);
                     Assert.NotEmpty(completed);
                     Assert.IsType<int>(completed.Last());
                     torus.ScrollToElement(7, 0);
                     Assert.Equal(7, torus.GetObject(torus.GetClosestControl(0)));
                     form.Close();
                 });
+            torus.GuiTimer.Stop();
         }
     }
 }
