@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Reflection;
 
 namespace Telveren.Core.Data
@@ -93,16 +94,24 @@ namespace Telveren.Core.Data
             return new PrimaryKey(KeyValues(obj)).Where;
         }
 
-        private static string ParameterWhere(Dictionary<string, object> values, Dictionary<string, object> parameters)
+        /// <summary>
+        /// "column = @pN" for each value, joined by the separator; the values go into parameters.
+        /// </summary>
+        private static string ParameterList(Dictionary<string, object> values, Dictionary<string, object> parameters, string separator)
         {
-            string where = "";
+            string list = "";
             foreach (KeyValuePair<string, object> e in values)
             {
                 string name = "@p" + parameters.Count;
                 parameters.Add(name, e.Value);
-                where += (where == "" ? "" : " AND ") + e.Key + " = " + name;
+                list += (list == "" ? "" : separator) + e.Key + " = " + name;
             }
-            return where;
+            return list;
+        }
+
+        private static string ParameterWhere(Dictionary<string, object> values, Dictionary<string, object> parameters)
+        {
+            return ParameterList(values, parameters, " AND ");
         }
 
         public bool IsDirty(PersistentObject obj)
@@ -258,13 +267,7 @@ namespace Telveren.Core.Data
                 Dictionary<string, PersistentObject.Diff> diff = obj.GetDiff();
                 if (diff.Count == 0 && !obj.ForceUpdate)
                     return;
-                string set = "";
-                foreach (KeyValuePair<string, PersistentObject.Diff> e in diff)
-                {
-                    string name = "@p" + parameters.Count;
-                    parameters.Add(name, e.Value.NewValue);
-                    set += (set == "" ? "" : ", ") + e.Key + " = " + name;
-                }
+                string set = ParameterList(diff.ToDictionary(e => e.Key, e => e.Value.NewValue), parameters, ", ");
                 if (set != "")
                     Db.ExecuteStatement("UPDATE " + type.Table + " SET " + set + " WHERE " + ParameterWhere(KeyValues(obj), parameters), parameters);
             }
