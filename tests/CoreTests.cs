@@ -40,7 +40,7 @@ namespace Telveren.Tests
         [DbView("Title")]
         public string Title { get; set; }
 
-        [DbList(MyField = "Id", ToField = "team_id", OrderBy = "full_name")]
+        [DbList(MyField = "Id", ToField = "team_id", OrderBy = "full_name", AutoSave = true)]
         public List<Person> Members { get; set; }
 
         [DbList(MyField = "Id", ToField = "Id", Over = "team_tag", OverFrom = "team", OverTo = "tag")]

@@ -16,6 +16,9 @@ namespace Telveren.Tests
 
         [DbColumn(IgnoreDirtyFlag = true)]
         public DateTime? LastSeen { get; set; }
+
+        [DbColumn]
+        public double Balance { get; set; }
     }
 
     [DbTable(Name = "login")]
@@ -138,6 +141,57 @@ namespace Telveren.Tests
         }
 
         [Fact]
+        public void SavingWritesTheRowsTheRulesName()
+        {
+            // a new object's m-n list is written
+            var red = new Team { Title = "Red", Tags = db.Query<Tag>(PersistentObject.createSelectStatement(db, typeof(Tag)) + " WHERE Id = 2") };
+            red.Save();
+            Assert.Equal(2L, db.GetValueByQuery("SELECT tag FROM team_tag WHERE team = 2"));
+
+            // an item taken out of an AutoSave list without AutoDelete keeps its row
+            Team blue = db.Query<Team>(PersistentObject.createSelectStatement(db, typeof(Team)) + " WHERE Id = 1").Single();
+            blue.ResolveRelations();
+            blue.Members.RemoveAt(0);
+            blue.Save();
+            Assert.Equal(2, db.Count("person", null));
+
+            // ForceUpdate writes the columns without a change; the lazy reference stays
+            Person berta = People()[0];
+            db.ExecuteStatement("UPDATE person SET full_name = 'Bea' WHERE Id = 1");
+            berta.ForceUpdate = true;
+            berta.Save();
+            Assert.Equal("Berta", db.GetValueByQuery("SELECT full_name FROM person WHERE Id = 1"));
+            Assert.Equal(1L, db.GetValueByQuery("SELECT team_id FROM person WHERE Id = 1"));
+
+            // a reference cleared after ResolveRelations(true) is written
+            Person anna = People()[1];
+            anna.ResolveRelations(true);
+            anna.Team = null;
+            Assert.True(anna.IsDirty);
+            anna.Save();
+            Assert.Equal(DBNull.Value, db.GetValueByQuery("SELECT team_id FROM person WHERE Id = 2"));
+
+            // a changed stored key is saved, and a REAL column reads back the double it holds
+            SqliteDatabase users = CreateDatabase("CREATE TABLE account (Login VARCHAR(20) PRIMARY KEY, LastSeen DATETIME, Balance REAL)");
+            Globals.UserManager = new DataManager(users);
+            try
+            {
+                var account = new Account { Login = "anna", Balance = 3.14 };
+                account.Save();
+                Assert.Equal(3.14, account.Balance);
+                Assert.False(account.IsDirty);
+                account.Login = "berta";
+                account.Save();
+                Assert.False(account.IsDirty);
+                Assert.Equal("berta", users.GetValueByQuery("SELECT Login FROM account"));
+            }
+            finally
+            {
+                users.Disconnect();
+            }
+        }
+
+        [Fact]
         public void PrimaryKeysOfTwoLoadsAreEqual()
         {
             Person first = People()[0];
@@ -167,7 +221,7 @@ namespace Telveren.Tests
         [Fact]
         public void RelationsUseTheManagerTheyName()
         {
-            SqliteDatabase users = CreateDatabase("CREATE TABLE account (Login VARCHAR(20) PRIMARY KEY, LastSeen DATETIME)");
+            SqliteDatabase users = CreateDatabase("CREATE TABLE account (Login VARCHAR(20) PRIMARY KEY, LastSeen DATETIME, Balance REAL)");
             Globals.UserManager = new DataManager(users);
             try
             {

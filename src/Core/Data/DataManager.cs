@@ -89,6 +89,14 @@ namespace Telveren.Core.Data
             return obj.PersistentValues.ContainsKey(reference.MyField) ? obj.PersistentValues[reference.MyField] : null;
         }
 
+        /// <summary>
+        /// The primary key columns and the values stored for them, which find the row while a key is changed.
+        /// </summary>
+        private static Dictionary<string, object> StoredKeyValues(PersistentObject obj)
+        {
+            return KeyValues(obj).ToDictionary(e => e.Key, e => obj.PersistentValues.ContainsKey(e.Key) ? obj.PersistentValues[e.Key] : e.Value);
+        }
+
         public string PrimaryWhere(PersistentObject obj)
         {
             return new PrimaryKey(KeyValues(obj)).Where;
@@ -182,6 +190,7 @@ namespace Telveren.Core.Data
                 object value = obj.PersistentValues.ContainsKey(reference.MyField) ? obj.PersistentValues[reference.MyField] : null;
                 PersistentObject referenced = value == null || value is DBNull ? null : ManagerFor(reference.DataManager).Find(e.Key.PropertyType, reference.ToField, value);
                 e.Key.SetValue(obj, referenced, null);
+                obj.ResolvedReferences.Add(reference);
             }
 
             if (obj.PersistentLists == null)
@@ -261,15 +270,22 @@ namespace Telveren.Core.Data
                 Db.ExecuteStatement("INSERT INTO " + type.Table + " (" + columns + ") VALUES (" + names + ")", parameters);
                 if (generated != null)
                     generated.SetValue(obj, Convert.ChangeType(Db.LastInsertedId(type.Table), Nullable.GetUnderlyingType(generated.PropertyType) ?? generated.PropertyType), null);
+                obj.PersistentLists = type.DbLists.Values.ToDictionary(list => list, list => new List<object>());
             }
             else
             {
                 Dictionary<string, PersistentObject.Diff> diff = obj.GetDiff();
                 if (diff.Count == 0 && !obj.ForceUpdate)
                     return;
-                string set = ParameterList(diff.ToDictionary(e => e.Key, e => e.Value.NewValue), parameters, ", ");
+                Dictionary<string, object> values = diff.ToDictionary(e => e.Key, e => e.Value.NewValue);
+                if (obj.ForceUpdate)
+                {
+                    foreach (KeyValuePair<PropertyInfo, DbColumn> e in type.DbColumns)
+                        values[ColumnName(e.Key, e.Value)] = e.Key.GetValue(obj, null);
+                }
+                string set = ParameterList(values, parameters, ", ");
                 if (set != "")
-                    Db.ExecuteStatement("UPDATE " + type.Table + " SET " + set + " WHERE " + ParameterWhere(KeyValues(obj), parameters), parameters);
+                    Db.ExecuteStatement("UPDATE " + type.Table + " SET " + set + " WHERE " + ParameterWhere(StoredKeyValues(obj), parameters), parameters);
             }
             Refresh(obj);
         }

@@ -214,6 +214,9 @@ namespace Telveren.Core.Data
         [PanInfoProperty(DisableCache = true, AllowExchange = false)]
         public Dictionary<DbList, List<object>> PersistentLists { get; set; }
 
+        [PanInfoProperty(DisableCache = true, AllowExchange = false)]
+        public HashSet<DbReference> ResolvedReferences { get; private set; }
+
         [PanInfoProperty(DisableCache = true, AllowExchange=false)]
         public bool Deleted { get; set; }
 
@@ -302,6 +305,7 @@ namespace Telveren.Core.Data
             HasBeenDeleted = false;
 
             PersistentValues = new Dictionary<string, object>();
+            ResolvedReferences = new HashSet<DbReference>();
 
             if (PersistentType.DbTable.DataManager != null)
                 DataManager = DataManager.GetInstance(PersistentType.DbTable.DataManager);
@@ -590,7 +594,7 @@ namespace Telveren.Core.Data
                                 obj.Save(depth);
                         }
 
-                        if (PersistentLists!=null)
+                        if (PersistentLists!=null && list.AutoDelete)
                         {
                             foreach (Object o in PersistentLists[list])
                             {
@@ -644,7 +648,7 @@ namespace Telveren.Core.Data
                 IPersistent valueObj = (IPersistent)info.GetValue(this, null);
 
                 // lazy loaded references are ignored
-                if (reference.ExcludeFromDiff || (valueObj == null && !Resolved))
+                if (reference.ExcludeFromDiff || (valueObj == null && !Resolved && !ResolvedReferences.Contains(reference)))
                     continue;
                 object propValue = GetValue(valueObj, reference.ToField);
 

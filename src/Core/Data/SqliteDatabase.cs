@@ -127,9 +127,22 @@ namespace Telveren.Core.Data
             return Run(sql, parameters, command =>
             {
                 DataTable table = new DataTable();
-                using (IDataReader reader = command.ExecuteReader())
+                using (SqliteDataReader reader = command.ExecuteReader())
                 {
-                    table.Load(reader);
+                    // Mono.Data.Sqlite reads a column declared REAL as Single: it is handed on as the double it holds
+                    for (int i = 0; i < reader.FieldCount; i++)
+                        table.Columns.Add(table.Columns.Contains(reader.GetName(i)) ? null : reader.GetName(i), reader.GetFieldType(i) == typeof(float) ? typeof(double) : reader.GetFieldType(i));
+                    while (reader.Read())
+                    {
+                        object[] values = new object[reader.FieldCount];
+                        reader.GetValues(values);
+                        for (int i = 0; i < values.Length; i++)
+                        {
+                            if (values[i] is float)
+                                values[i] = reader.GetDouble(i);
+                        }
+                        table.Rows.Add(values);
+                    }
                 }
                 return table;
             });
