@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -67,7 +68,9 @@ namespace Telveren.Tests
             Ui.Run(() => menu.ShowDialog(), () =>
             {
                 TelverenPanel footer = Reflect.Get<TelverenPanel>(menu, "footerPanel");
-                Assert.Equal(new[] { "Messen", "Drucken" }, footer.Controls.OfType<TelverenButton>().Select(b => b.Text));
+                TelverenButton[] buttons = footer.Controls.OfType<TelverenButton>().ToArray();
+                Assert.Equal(new[] { "Messen", "Drucken" }, buttons.Select(b => b.Text));
+                Assert.Equal(new[] { new Rectangle(32, 6, 120, 44), new Rectangle(184, 6, 120, 44) }, buttons.Select(b => b.Bounds));
                 menu.Close();
             });
 
@@ -101,14 +104,39 @@ namespace Telveren.Tests
         }
 
         [Fact]
+        public void CurrentGoesBackToTheFormBelowWhenAFormCloses()
+        {
+            var below = new TelverenDefaultForm();
+            var above = new ControlForm();
+            Ui.Run(() => below.ShowDialog(),
+                () => Ui.Run(() => above.ShowDialog(), () =>
+                {
+                    Assert.Same(above, TelverenForm.Current);
+                    above.Close();
+                }),
+                () =>
+                {
+                    Assert.Same(below, TelverenForm.Current);
+                    Assert.Same(below, Globals.ActiveForm);
+                    var other = new ControlForm();
+                    other.Show();
+                    other.Close();
+                    Assert.Same(below, TelverenForm.Current);
+                    below.Close();
+                });
+        }
+
+        [Fact]
         public void ErrorFormShowsMessageAndStackTrace()
         {
             Exception error;
             try { throw new InvalidOperationException("kaputt", new ArgumentException("innen")); }
             catch (Exception e) { error = e; }
+            Ui.Run(() => ErrorForm.ShowError("Fehler", "zuerst"), () => Ui.Open<ErrorForm>().Close());
             Ui.Run(() => ErrorForm.ShowError("Fehler", error), () =>
             {
                 ErrorForm form = Ui.Open<ErrorForm>();
+                Assert.True(form.Bottom <= 480);
                 Assert.Equal("kaputt", Reflect.Get<Control>(form, "detailsLabel").Text);
                 string trace = Reflect.Get<TextBox>(form, "stacktraceTextBox").Text;
                 Assert.Contains("ErrorFormShowsMessageAndStackTrace", trace);
@@ -122,13 +150,18 @@ namespace Telveren.Tests
     {
         public PopupTests()
         {
-            if (InformationPopup.infoFormStatic == null || InformationPopup.infoFormStatic.IsDisposed)
+            if (InformationPopup.infoFormStatic == null)
                 InformationPopup.infoFormStatic = new InformationPopup();
         }
 
         private static void PressOk(Form popup)
         {
             Reflect.Get<TelverenButton>(popup, "okButton").TriggerClick(EventArgs.Empty);
+        }
+
+        private static void AssertCentred(Form popup)
+        {
+            Assert.Equal(new Point((800 - popup.Width) / 2, (480 - popup.Height) / 2), popup.Location);
         }
 
         [Fact]
@@ -138,6 +171,7 @@ namespace Telveren.Tests
             {
                 InformationPopup popup = InformationPopup.infoFormStatic;
                 Assert.True(popup.Visible);
+                AssertCentred(popup);
                 Assert.Equal("Titel", popup.HeaderText);
                 Assert.Equal("Alles gut", popup.BodyText);
                 PressOk(popup);
@@ -148,13 +182,26 @@ namespace Telveren.Tests
             Ui.Run(() => InformationPopup.ShowError("Defekt"), () =>
             {
                 Assert.Equal("Fehler", InformationPopup.infoFormStatic.HeaderText);
+                AssertCentred(InformationPopup.infoFormStatic);
                 PressOk(InformationPopup.infoFormStatic);
             });
 
-            InformationPopup.ShowSave("Gespeichert", "Daten gespeichert");
-            Assert.True(InformationPopup.infoFormStatic.Visible);
-            PressOk(InformationPopup.infoFormStatic);
-            Assert.True(InformationPopup.infoFormStatic.IsClosed);
+            // the calling program's form runs the message loop that closes the non-modal popup
+            var main = new TelverenDefaultForm();
+            Ui.Run(() => main.ShowDialog(),
+                () => InformationPopup.ShowSave("Gespeichert", "Daten gespeichert"),
+                () =>
+                {
+                    Assert.True(InformationPopup.infoFormStatic.Visible);
+                    PressOk(InformationPopup.infoFormStatic);
+                    Assert.True(InformationPopup.infoFormStatic.IsClosed);
+                },
+                () => Ui.Run(() => InformationPopup.Show("Danach"), () =>
+                {
+                    Assert.True(InformationPopup.infoFormStatic.Visible);
+                    PressOk(InformationPopup.infoFormStatic);
+                }),
+                () => main.Close());
         }
 
         [Fact]
@@ -164,7 +211,15 @@ namespace Telveren.Tests
             Ui.Pump(500);
             Thread thread = Reflect.Get<Thread>(typeof(InformationPopup), "thread");
             InformationPopup popup = Reflect.Get<InformationPopup>(typeof(InformationPopup), "popup");
-            Assert.Equal("Bitte warten", popup.BodyText);
+            Assert.Equal("Info", popup.HeaderText);
+            popup.Invoke(new Action(() => PressOk(popup)));
+            Assert.True(thread.Join(3000));
+
+            InformationPopup.ShowInformationAsync("Info", "Noch einmal");
+            Ui.Pump(500);
+            thread = Reflect.Get<Thread>(typeof(InformationPopup), "thread");
+            popup = Reflect.Get<InformationPopup>(typeof(InformationPopup), "popup");
+            Assert.Equal("Noch einmal", popup.BodyText);
             InformationPopup.ClosePopup();
             Assert.True(thread.Join(3000));
 
@@ -188,6 +243,14 @@ namespace Telveren.Tests
             Globals.ShowWait("Bitte warten");
             Ui.Pump(300);
             Assert.False(WaitPopup.IsAsyncClosed);
+            WaitPopup shown = Reflect.Get<WaitPopup>(typeof(WaitPopup), "AsyncForm");
+            using (var screen = new Bitmap(800, 480))
+            {
+                using (Graphics g = Graphics.FromImage(screen))
+                    g.CopyFromScreen(0, 0, 0, 0, screen.Size);
+                // the white track of the bar
+                Assert.Equal(Color.White.ToArgb(), screen.GetPixel(shown.Left + 60, shown.Bottom - 60).ToArgb());
+            }
             Assert.True(Globals.IsWaitActive);
             Globals.CloseWait();
             Assert.True(WaitPopup.IsAsyncClosed);
@@ -203,7 +266,9 @@ namespace Telveren.Tests
             Globals.ShowWaitCancel("Async");
             Ui.Pump(300);
             Assert.False(WaitPopupCancel.IsAsyncClosed);
-            Globals.CloseWaitCancel();
+            WaitPopupCancel async = Reflect.Get<WaitPopupCancel>(typeof(WaitPopupCancel), "AsyncForm");
+            async.Invoke(new Action(() => Reflect.Get<TelverenButton>(async, "actionButton").TriggerClick(EventArgs.Empty)));
+            Assert.True(WaitPopupCancel.AsyncPopupThread.Join(3000));
             Assert.True(WaitPopupCancel.IsAsyncClosed);
         }
 
@@ -327,6 +392,22 @@ namespace Telveren.Tests
 
             Ui.Run(() => result = TelverenComboBoxOptionsForm.GetValueWithFeedback("Wahl", Values(3), "Wert 2"), () => Click("backButton"));
             Assert.Null(result);
+        }
+
+        [Fact]
+        public void GetValueObjectReturnsTheItemOfTheTappedRow()
+        {
+            var liste = new TelverenList();
+            TelverenListItem[] items = Enumerable.Range(1, 8).Select(i => (TelverenListItem)new TelverenListLabel(liste, "Zeile " + i, false)).ToArray();
+            liste.AddRange(items);
+            object result = null;
+            Ui.Run(() => result = TelverenComboBoxOptionsForm.GetValueObject("Wahl", liste, null), () =>
+            {
+                TelverenListItem row = List().Items.Where(i => i.Object != null).ElementAt(6);
+                Cursor.Position = new Point(700, 300);
+                List().SelectedItem = row;
+            });
+            Assert.Same(items[6], result);
         }
     }
 }

@@ -15,6 +15,7 @@ namespace Telveren.Gui.Forms
 		{
 			InitializeComponent();
 			this.TopMost = true;			
+			this.StartPosition = FormStartPosition.Manual;
 		}
 
 		#region Public

@@ -34,6 +34,11 @@ namespace Telveren.Gui.Forms
 		private Timer footerTimer;
 
 		/// <summary>
+		/// Das Formular, das vor diesem das aktuelle war.
+		/// </summary>
+		private TelverenForm previous;
+
+		/// <summary>
 		/// Konstruktor.
 		/// </summary>
 		public TelverenForm()
@@ -153,9 +158,31 @@ namespace Telveren.Gui.Forms
 			footerTimer.Enabled = Visible;
 			if (Visible)
 			{
+				if (Current != this)
+					previous = Current;
 				Current = this;
 				Globals.ActiveForm = this;
 				UpdateFooter();
+			}
+			else
+				GiveBackCurrent();
+		}
+
+		protected override void OnClosed(EventArgs e)
+		{
+			base.OnClosed(e);
+			GiveBackCurrent();
+		}
+
+		/// <summary>
+		/// Ist dieses Formular das aktuelle, wird es wieder das Formular, das es vor ihm war.
+		/// </summary>
+		private void GiveBackCurrent()
+		{
+			if (Current == this)
+			{
+				Current = previous;
+				Globals.ActiveForm = previous;
 			}
 		}
 

@@ -47,6 +47,8 @@ namespace Telveren.Gui.Forms
 		{
 			TelverenButton button = new TelverenButton();
 			button.Text = text;
+			button.Size = new System.Drawing.Size(120, 44);
+			button.Location = new System.Drawing.Point(32 + this.Buttons.Count * 152, 6);
 			this.Buttons.Add(button);
 		}
 		#endregion

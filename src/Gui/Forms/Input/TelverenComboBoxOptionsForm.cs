@@ -140,8 +140,7 @@ namespace Telveren.Gui.Forms.Input
         }
         /// <summary>
         /// Unlike the generic methods, returns NullItem itself for the empty entry, the passed
-        /// selected object on cancel, and otherwise the first item whose ToString matches the
-        /// selected row's Value text.
+        /// selected object on cancel, and otherwise the item of the selected row.
         /// </summary>
         public static object GetValueObject(string title, TelverenList liste, TelverenListObject<object> selected, bool allowNull = false, bool autoTranslate = false, string property = null)
         {
@@ -199,14 +198,7 @@ namespace Telveren.Gui.Forms.Input
                 }
                 else if (form.radioList.SelectedItem != null)
                 {
-                    // Matching is by display text, so items with equal ToString results resolve to
-                    // the first one, and no match leaves returnValue at selected.
-                    foreach(object obj in form.Items)
-                    {
-                        if (obj.ToString().Equals(form.radioList.SelectedItem.Value.ToString())) {
-                            returnValue = obj; 
-                            break; }
-                    }
+                    returnValue = form.radioList.SelectedItem.Value;
                 }
             }
 
@@ -396,11 +388,11 @@ namespace Telveren.Gui.Forms.Input
         {
             try
             {
-                // A selection confirms at once only if SelectedObject is set and the pointer's x
-                // offset from the form's left edge reaches NonClickAreaPercent of its width; with
-                // 20 and width 800, taps at x >= 160 confirm and taps further left only select.
-                // Key-driven changes are tested against the last pointer position too.
-                if (radioList.SelectedObject != null && Control.MousePosition.X - this.Location.X >= Globals.NonClickAreaPercent * this.Width / 100)
+                // A selection on the shown form confirms at once only if SelectedObject is set and
+                // the pointer's x offset from the form's left edge reaches NonClickAreaPercent of
+                // its width; with 20 and width 800, taps at x >= 160 confirm and taps further left
+                // only select. Key-driven changes are tested against the last pointer position too.
+                if (Visible && radioList.SelectedObject != null && Control.MousePosition.X - this.Location.X >= Globals.NonClickAreaPercent * this.Width / 100)
                 {
                     OK();
                 }

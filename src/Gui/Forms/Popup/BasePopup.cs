@@ -8,6 +8,7 @@ namespace Telveren.Gui.Forms.Popup
         public BasePopup()
         {
             InitializeComponent();
+            StartPosition = FormStartPosition.Manual;
             MemoryTools.AddObjectToLeakTest(this);
         }
     }

@@ -47,6 +47,8 @@ namespace Telveren.Gui.Forms.Popup
 
             try
             {
+                if (infoFormStatic.IsDisposed)
+                    infoFormStatic = new InformationPopup();
                 infoFormStatic.HeaderText = titleText;
                 infoFormStatic.BodyText = infoText;
                 infoFormStatic.okButton.Visible = isUserClosable;
@@ -139,12 +141,14 @@ namespace Telveren.Gui.Forms.Popup
             try
             {
                 popup = new InformationPopup();
+                popup.HeaderText = title;
                 popup.BodyText = message;
                 popup.ShowDialog();
                 if (popup != null)
                 {
                     popup.Dispose();
                 }
+                thread = null;
             }
             catch (Exception ex)
             {

@@ -230,12 +230,14 @@ namespace Telveren.Gui.Forms.Popup
                     // Show window
                     AsyncForm.Show();
 
-                    // This thread drives the bar itself: each pass moves it and repaints. The
-                    // fresh, never-set event makes WaitOne(50) simply time out, so it acts as a 50
-                    // ms pause. An InfoText that is already empty closes the form at once.
+                    // This thread drives the bar itself: each pass moves it, handles the pending
+                    // messages (the paints among them) and pauses. The fresh, never-set event makes
+                    // WaitOne(50) simply time out, so it acts as a 50 ms pause. An InfoText that is
+                    // already empty closes the form at once.
                     while (InfoText != "")
                     {
                         AsyncForm.Tick();
+                        Application.DoEvents();
                         (new ManualResetEvent(false)).WaitOne(50);
                     }
 
@@ -279,8 +281,8 @@ namespace Telveren.Gui.Forms.Popup
                 // Each call moves the bar 2 px to the right.
                 this.loadingBar.Location = new Point(this.loadingBar.Location.X + 2, 0);
 				
-                // Refresh repaints at once, so the bar moves even when this thread pumps no
-                // messages. A form that is already disposed is not repainted.
+                // Refresh asks for the repaint at once. A form that is already disposed is not
+                // repainted.
                 if (!IsDisposed)
                 {
                     this.Refresh();

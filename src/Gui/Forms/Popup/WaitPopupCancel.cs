@@ -131,6 +131,7 @@ namespace Telveren.Gui.Forms.Popup
             // form.
             WaitForm.loadingTimer.Enabled = !Globals.DesignMode;
             WaitForm.ShowDialog();
+            WaitForm = null;
         }
 
 
