@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Telveren;
 using Telveren.Core.Data;
 using Telveren.Gui.Controls;
+using Telveren.Gui.Forms;
 using Telveren.Gui.Forms.Input;
 using Telveren.Gui.Forms.Popup;
 using Xunit;
@@ -42,7 +43,7 @@ namespace Telveren.Tests
             TelverenMapCheckBox done = list.MapCheckBox("Done", "Erledigt");
             TelverenMapComboBox<string> color = list.MapComboBox("Color", "Farbe", new List<string> { "rot", "grün", "blau" });
             TelverenMapTextArea area = list.MapTextArea("Text", "Notiz");
-            TelverenListComboBox<string> choice = list.AddComboBox("Auswahl", note, "Color", new List<string> { "rot", "blau" });
+            TelverenListComboBox<string> choice = list.AddComboBox("Auswahl", note, "Color", new List<string> { "rot", "grün" });
             var events = new List<object>();
             done.ValueChanged += (s, e) => events.Add("done");
             color.ValueChanged += (s, e) => events.Add("color");
@@ -73,31 +74,32 @@ namespace Telveren.Tests
                 () => Ui.Run(() => choice.Clicked(null, EventArgs.Empty), () =>
                 {
                     TelverenList options = Reflect.Get<TelverenList>(Ui.Open<TelverenComboBoxOptionsForm>(), "radioList");
-                    options.SelectedItem = options.Items.First(i => "rot".Equals(i.Object));
+                    options.SelectedItem = options.Items.First(i => "grün".Equals(i.Object));
                     if (Application.OpenForms.OfType<TelverenComboBoxOptionsForm>().Any())
                         Ui.Open<TelverenComboBoxOptionsForm>().OK();
                 }),
                 () =>
                 {
+                    Assert.Equal("grün", choice.ValueLabel.Text);
                     Assert.Equal("blau", Reflect.Get<TelverenLabel>(color, "ValueLabel").Text);
                     Assert.True(note.IsDirty);
                     list.Save();
                     host.Close();
                 });
 
-            Assert.Equal(new object[] { "done", true, "color", "blau", "al" + System.Environment.NewLine + "x", "rot" }, events);
+            Assert.Equal(new object[] { "done", true, "color", "blau", "al" + System.Environment.NewLine + "x", "grün" }, events);
             Assert.False(note.IsDirty);
             var row = db.GetDataTable("SELECT Text, Done, Color FROM note").Rows[0];
             Assert.Equal("al" + System.Environment.NewLine + "x", row["Text"]);
             Assert.Equal(true, row["Done"]);
-            Assert.Equal("rot", row["Color"]);
+            Assert.Equal("grün", row["Color"]);
             db.Disconnect();
         }
 
         [Fact]
         public void ListItemsSelectRemoveAndClear()
         {
-            var list = new TelverenList { Size = new Size(600, 300), SelectableItems = true };
+            var list = new TelverenList { Size = new Size(600, 300), SelectableItems = true, Font = new Font("Microsoft Sans Serif", 10F) };
             Form host = Host(list);
             int selections = 0;
             list.SelectedItemChanged += (s, e) => selections++;
@@ -110,7 +112,7 @@ namespace Telveren.Tests
                 list.AddBtecLabelwithEntry("Btec", false, 16, true, null, true, BtecState.btecStateUploaded, null);
                 list.AddObject(42);
                 list.AddObjectFitted(43);
-                list.AddGridLabels("A", "B", "C");
+                TelverenListGridLabels grid = list.AddGridLabels("A", "B", "C");
                 list.AddSpacer();
                 TelverenListCheckbox check = list.AddCheckbox("Haken", false, false);
                 list.AddThreeState("Drei", false);
@@ -123,6 +125,7 @@ namespace Telveren.Tests
                 Assert.Equal(16, list.Content.Controls.Count);
                 Assert.True(content.Zip(content.Skip(1), (a, b) => a.Location.Y + a.Height <= b.Location.Y).All(x => x));
                 Assert.True(content[2].Height > content[1].Height);
+                Assert.Equal(list.Width - 20, grid.Width);
 
                 list.SelectedObject = 42;
                 Assert.Null(list.SelectedItem);
@@ -133,7 +136,10 @@ namespace Telveren.Tests
                 Assert.False(entry.Selected);
                 Assert.Equal(2, selections);
 
+                int top = entry.Top;
+                Control below = list.Content.Controls[list.Content.Controls.GetChildIndex(entry) + 1];
                 list.RemoveItem(entry);
+                Assert.Equal(top, below.Top);
                 Assert.DoesNotContain(entry, list.Items);
                 Assert.False(list.Content.Controls.Contains(entry));
 
@@ -144,6 +150,26 @@ namespace Telveren.Tests
                 Assert.Single(list.Items);
                 host.Close();
             });
+        }
+
+        [Fact]
+        public void TextBoxTakesTheTextTypedOnTheKeyboardOnce()
+        {
+            var form = new TelverenDefaultForm();
+            var box = new TelverenTextBox { Location = new Point(10, 10), Size = new Size(200, 36), DisplayName = "Titel" };
+            Reflect.Get<TelverenPanel>(form, "mainPanel").Controls.Add(box);
+            Ui.Run(() => form.ShowDialog(),
+                () => Ui.Run(() => box.Focus(), () =>
+                {
+                    KeyboardTests.Type("X");
+                    Reflect.Get<TelverenButton>(Ui.Open<KeyboardForm>(), "okButton").TriggerClick(EventArgs.Empty);
+                }),
+                () =>
+                {
+                    Assert.Empty(Application.OpenForms.OfType<KeyboardForm>());
+                    Assert.Equal("X", box.Text);
+                    form.Close();
+                });
         }
 
         [Fact]

@@ -181,6 +181,17 @@ namespace Telveren.Tests
                     Assert.IsType<int>(completed.Last());
                     torus.ScrollToElement(7, 0);
                     Assert.Equal(7, torus.GetObject(torus.GetClosestControl(0)));
+                    torus.Clear();
+                    for (int i = 0; i < 20; i++)
+                        torus.CreateLabel(i);
+                    Drag(torus, 150, 60, 0);
+                },
+                () =>
+                {
+                    for (int wait = 0; torus.GuiTimer.Enabled && wait < 100; wait++)
+                        Ui.Pump(50);
+                    // the refilled wheel wraps: no blank row in its height
+                    Assert.DoesNotContain(Enumerable.Range(0, torus.Height), y => !torus.Content.Controls.Cast<Control>().Any(c => c.Top + torus.Content.Top <= y && y < c.Bottom + torus.Content.Top));
                     form.Close();
                 });
             torus.GuiTimer.Stop();

@@ -142,6 +142,21 @@ namespace Telveren.Tests
         }
 
         [Fact]
+        public void ShowsTheLineBeingTypedAndFallsBackToTheDefaultLayout()
+        {
+            string result = null;
+            Ui.Run(() => KeyboardForm.GetValue(s => result = s, "Notiz", "Zeile eins", "unbekannt", null, null, true), () =>
+            {
+                Assert.IsType<UpperQwertz>(Reflect.Get<Layout>(Form(), "layout"));
+                Key("{enter}");
+                Type("Zwei");
+                Assert.Equal("Zwei", Reflect.Get<TelverenLabel>(Form(), "textLabel").Text);
+                Reflect.Get<TelverenButton>(Form(), "okButton").TriggerClick(EventArgs.Empty);
+            });
+            Assert.Equal("Zeile eins" + System.Environment.NewLine + "Zwei", result);
+        }
+
+        [Fact]
         public void MapItemsTakeTypedValues()
         {
             SqliteDatabase db = PersistenceTests.CreateDatabase("CREATE TABLE note (Id INTEGER PRIMARY KEY AUTOINCREMENT, Text VARCHAR(100), Due DATETIME, Done BOOLEAN, Color VARCHAR(20)); INSERT INTO note (Text, Done) VALUES ('alt', 0)");

@@ -555,6 +555,7 @@ namespace Telveren.Gui.Controls
             Content.Controls.Remove(item);
 
             SortedGuiControls.Remove(item);
+            FullRefresh();
         }
 
         public void Save()

@@ -82,6 +82,7 @@ namespace Telveren.Gui.Controls
                     (T)this.Value,
                     false,
                     AutoTranslate);
+                ValueLabel.Text = ValueStr;
                 Owner.SelectedItemsValue = Value;
                 
             }

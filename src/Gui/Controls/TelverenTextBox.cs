@@ -97,7 +97,7 @@ namespace Telveren.Gui.Controls
             try
             {
                 base.OnGotFocus(e);
-                TelverenForm.Current.footerTelverenPanel.Focus();
+                TelverenForm.Current.footerTelverenPanel.Select();
                 if (x == null)
                     x = new Action<string>((string s) =>
                     {

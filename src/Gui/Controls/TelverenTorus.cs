@@ -169,6 +169,8 @@ namespace Telveren.Gui.Controls
         {
             this.Items.Clear();
             this.Content.Controls.Clear();
+            this.SortedGuiControls.Clear();
+            this.objectMapper.Clear();
         }
 
         public TelverenLabel GenerateLabel(string s, bool autoTranslate)

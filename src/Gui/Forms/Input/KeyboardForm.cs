@@ -95,7 +95,8 @@ namespace Telveren.Gui.Forms.Input
 			if (!layouts.TryGetValue(name, out next))
 			{
 				Globals.Logger.Warn("Keyboard layout " + name + " not found");
-				return;
+				if (!layouts.TryGetValue(Globals.Translator.DefaultKeyboardLayout, out next))
+					return;
 			}
 			if (layout != null)
 				Controls.Remove(layout);
@@ -195,7 +196,8 @@ namespace Telveren.Gui.Forms.Input
 		private void ShowText()
 		{
 			textLabel.ForeColor = Color.Black;
-			textLabel.Text = text;
+			// das Feld ist eine Zeile hoch: es zeigt die Zeile, die gerade geschrieben wird
+			textLabel.Text = text.Substring(text.LastIndexOf('\n') + 1);
 			suggestionPanel.Controls.Clear();
 			if (dictionary == null || text == "")
 				return;
