@@ -161,7 +161,7 @@ namespace Telveren.Tests
         {
             SqliteDatabase db = PersistenceTests.CreateDatabase("CREATE TABLE note (Id INTEGER PRIMARY KEY AUTOINCREMENT, Text VARCHAR(100), Due DATETIME, Done BOOLEAN, Color VARCHAR(20)); INSERT INTO note (Text, Done) VALUES ('alt', 0)");
             Globals.DataManager = new DataManager(db);
-            if (InformationPopup.infoFormStatic == null || InformationPopup.infoFormStatic.IsDisposed)
+            if (InformationPopup.infoFormStatic == null)
                 InformationPopup.infoFormStatic = new InformationPopup();
             Note note = db.Query<Note>(PersistentObject.createSelectStatement(db, typeof(Note))).Single();
             var list = new TelverenList { Size = new System.Drawing.Size(600, 300) };
