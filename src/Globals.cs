@@ -129,7 +129,7 @@ namespace Telveren
 		{
 			try
 			{
-				HandleException(new Exception(e.ToString()), false);
+				HandleException(e.ExceptionObject as Exception ?? new Exception(e.ExceptionObject.ToString()), false);
 			}
 			catch (Exception ex)
 			{
@@ -212,7 +212,8 @@ namespace Telveren
 				}
 			}
 
-			new ManualResetEvent(false).WaitOne(500);
+			using (ManualResetEvent pause = new ManualResetEvent(false))
+				pause.WaitOne(500);
 
 			try
 			{

@@ -40,9 +40,10 @@ namespace Telveren
             // whole save. The event is never set and only serves as the wait.
             conv = System.Diagnostics.Process.Start("ndcucfg.exe","-c \"reg save\"");
             while (!conv.HasExited) {
-                System.Threading.ManualResetEvent ev = new System.Threading.ManualResetEvent(false);
-                ev.WaitOne(10);
+                using (System.Threading.ManualResetEvent ev = new System.Threading.ManualResetEvent(false))
+                    ev.WaitOne(10);
             }
+            conv.Dispose();
 
         }
     }

@@ -203,8 +203,7 @@ namespace Telveren.Core.Data
 
             // Attribute objects are built by reflection each time they are requested, so reading
             // the same property's attributes twice yields two instances with different Ids.
-            Id = NextId;
-            NextId++;
+            Id = System.Threading.Interlocked.Increment(ref NextId) - 1;
         }
     }
 }

@@ -139,8 +139,7 @@ namespace Telveren.Core.Data
 
             // Named arguments in the usage are applied after this constructor, so they can
             // override any of these defaults, including Id.
-            Id = NextId;
-            NextId++;
+            Id = System.Threading.Interlocked.Increment(ref NextId) - 1;
         }
 
         private bool m_AutoResolve = true;

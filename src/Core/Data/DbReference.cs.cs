@@ -194,8 +194,7 @@ namespace Telveren.Core.Data
 
             // Takes the counter value and advances it, so reading the attribute again through
             // reflection builds a new instance with the next Id.
-            Id = NextId;
-            NextId++;
+            Id = System.Threading.Interlocked.Increment(ref NextId) - 1;
         }
 
 

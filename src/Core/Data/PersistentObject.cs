@@ -141,7 +141,7 @@ namespace Telveren.Core.Data
 
         internal static void CacheType(Type t)
         {
-            lock (t)
+            lock (Types)
             {
                 try
                 {
@@ -407,6 +407,7 @@ namespace Telveren.Core.Data
             catch (Exception ex)
             {
                 Globals.Logger.Debug("Exception init PersistentObject " + ex.Message);
+                throw;
             }
         }
 
@@ -503,6 +504,7 @@ namespace Telveren.Core.Data
             catch (Exception e)
             {
                 Globals.Logger.Debug("Exception deleting PersistentObject " + e.Message);
+                throw;
             }
         }
 
@@ -533,6 +535,9 @@ namespace Telveren.Core.Data
                 }
 
                 DataManager.Save(this);
+                // lists never resolved count as stored empty, as after an insert
+                if (PersistentLists == null)
+                    PersistentLists = PersistentType.DbLists.Values.ToDictionary(l => l, l => new List<object>());
 
                 // saven aller Listen, (und lokalen Referenzen), die AutoSave sind; 
 
@@ -544,7 +549,7 @@ namespace Telveren.Core.Data
                     if (!Tools.StringTools.IsEmpty(list.Over))                    // n:m Auflösung
                     {
                         string over = list.Over;
-                        IList newList = (IList)property.GetValue(this, null);
+                        IList newList = (IList)property.GetValue(this, null) ?? new List<object>();
                         IList saveList = new List<object>();
 
                         foreach (Object o in newList)
@@ -615,6 +620,7 @@ namespace Telveren.Core.Data
             catch (Exception e)
             {
                 Globals.Logger.Debug("Exception saving PersistentObject " + e.Message);
+                throw;
             }
         }
 

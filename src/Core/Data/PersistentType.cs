@@ -153,7 +153,7 @@ namespace Telveren.Core.Data
                         {
                             DbViews.Add((DbView)attrib, pi);
                         }
-                        else
+                        else if (!pi.IsDefined(typeof(PanInfoProperty), true))
                         {
                             addToPropList = true;
                         }

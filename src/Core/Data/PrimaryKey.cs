@@ -36,7 +36,7 @@ namespace Telveren.Core.Data
             }
             else if (o.GetType().IsEnum)
             {
-                return ((int)o).ToString();
+                return Convert.ToInt64(o).ToString();
             }
             else if (o is String)
             {
@@ -119,19 +119,13 @@ namespace Telveren.Core.Data
                         return false;
                     }
                 }
-                else if (t == typeof(IPersistent))
+                else if (obj is IPersistent)
                 {
-                    if (t == m_MyType)
-                    {
-                        return Where == ((IPersistent)obj).PrimaryWhere;
-                    }
+                    return t == m_MyType && Where == ((IPersistent)obj).PrimaryWhere;
                 }
-                else if (t == typeof(PersistentObject))
+                else if (obj is PersistentObject)
                 {
-                    if (t == m_MyType)
-                    {
-                        return Where == ((PersistentObject)obj).PrimaryWhere;
-                    }
+                    return t == m_MyType && Where == ((PersistentObject)obj).PrimaryWhere;
                 }
                 else if (t == typeof(PrimaryKey))
                 {
@@ -153,12 +147,12 @@ namespace Telveren.Core.Data
 
         public static bool operator ==(PrimaryKey o1, object o2)
         {
-            return o1.Equals(o2);
+            return ReferenceEquals(o1, null) ? o2 == null : o1.Equals(o2);
         }
 
         public static bool operator !=(PrimaryKey o1, object o2)
         {
-            return !o1.Equals(o2);
+            return !(o1 == o2);
         }
 
 

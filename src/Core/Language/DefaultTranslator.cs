@@ -17,7 +17,7 @@ namespace Telveren.Core.Language
         {
             get
             {
-                return "dd.MM.yyyy HH:ii";
+                return "dd.MM.yyyy HH:mm";
             }
         }
 

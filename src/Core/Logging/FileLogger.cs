@@ -12,8 +12,8 @@ namespace Telveren.Core.Logging
 		
 		private DateTime _start;
 		private int _startTick;
-		private string FilenameA = "\\FFSDISK\\startup\\Programm\\Logs\\LogFile_A.txt";
-		private string FilenameB = "\\FFSDISK\\startup\\Programm\\Logs\\LogFile_B.txt";
+		private string FilenameA;
+		private string FilenameB;
 
 		public FileLogger(string name, int level, string filename = "Logfile.txt") : base(name, level)
 		{
@@ -31,6 +31,9 @@ namespace Telveren.Core.Logging
 			}
 
 			Filename = filename;
+			// the archives lie beside the log: Logfile_A.txt and Logfile_B.txt
+			FilenameA = filename.Insert(filename.Length - Path.GetExtension(filename).Length, "_A");
+			FilenameB = filename.Insert(filename.Length - Path.GetExtension(filename).Length, "_B");
 		}
 
 		protected override void LogMessage(string category, string message)

@@ -30,13 +30,13 @@ namespace Telveren.Gui.Controls
                 if (!string.IsNullOrEmpty(ImagePath))
                 {
                     string[] imagePathElements = ImagePath.Split('.');
-                    if (imagePathElements[imagePathElements.Length - 2].Contains("Pressed."))
+                    if (imagePathElements[imagePathElements.Length - 2].EndsWith("Pressed"))
                     {
-                        result = string.Join(".", ImagePath.Split('.').Take(imagePathElements.Length - 2).ToArray()) + "." + imagePathElements[imagePathElements.Length - 2] + imagePathElements[imagePathElements.Length - 1];
+                        result = ImagePath;
                     }
                     else
                     {
-                        result = string.Join(".", ImagePath.Split('.').Take(imagePathElements.Length - 2).ToArray()) + "." + imagePathElements[imagePathElements.Length - 2] + "Pressed." + imagePathElements[imagePathElements.Length - 1];
+                        result = string.Join(".", ImagePath.Split('.').Take(imagePathElements.Length - 1).ToArray()) + "Pressed." + imagePathElements[imagePathElements.Length - 1];
                     }
                 }
 

@@ -110,6 +110,7 @@ namespace Telveren.Gui.Controls
         /// <param name="e">Event arguments</param>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             UpperLabel.Size = new Size(Width, Height / 2);
             LowerLabel.Location = new Point(0, (Height / 2) + 5);
             LowerLabel.Size = new Size(Width, (Height / 2) + 5);

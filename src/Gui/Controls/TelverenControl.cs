@@ -335,7 +335,7 @@ namespace Telveren.Gui.Controls {
 		protected sealed override void OnPaintBackground(PaintEventArgs e) {
 			if (Width > 0 && Height > 0) {
 				if ((Globals.DoubleBuffering || DoubleBuffered)) {
-					if (Graphics == null) {
+					if (Graphics == null || Bitmap.Size != Size) {
 						Bitmap = new Bitmap(Width, Height);
 						Graphics = Graphics.FromImage(Bitmap);
 					}

@@ -159,7 +159,7 @@ namespace Telveren.Gui.Controls
         /// <param name="e">Event arguments</param>
         protected override void DoPaintBackground(PaintEventArgs e)
         {
-            if (this.PaintAsBackground)
+            if (this.PaintAsBackground && this.Image != null)
             {
                 ImageAttributes imageAttr = new ImageAttributes();
                 Rectangle destRect = new Rectangle(0, 0, this.Image.Width, this.Image.Height);

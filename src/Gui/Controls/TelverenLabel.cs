@@ -271,8 +271,8 @@ namespace Telveren.Gui.Controls
                             xpos = (Width - size.Width);
                         }
                         /* draw with appropriate color */
-                        System.Drawing.Brush brush = new System.Drawing.SolidBrush(this.ForeColor); ;
-                        graphics.DrawString(line, this.Font, Enabled ? brush : DisabledBrush, xpos, lineYPosition);
+                        using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(this.ForeColor))
+                            graphics.DrawString(line, this.Font, Enabled ? brush : DisabledBrush, xpos, lineYPosition);
                     }
 
                     lineYPosition += lineHeight;
@@ -287,7 +287,7 @@ namespace Telveren.Gui.Controls
                     lineYPosition += lineHeight;
                 }
                 
-                if (buffer == null)
+                if (buffer == null || bufferBmp.Size != Size)
                 {
                     bufferBmp = new Bitmap(Width, Height);
                     buffer = Graphics.FromImage(bufferBmp);
@@ -295,8 +295,8 @@ namespace Telveren.Gui.Controls
                 /* clear */
                 buffer.Clear(BackColor);
                 /* draw with appropriate color */
-                System.Drawing.Brush brush = new System.Drawing.SolidBrush(this.ForeColor);
-                buffer.DrawString(lineString, this.Font, Enabled ? brush : DisabledBrush, 0, 0);
+                using (System.Drawing.Brush brush = new System.Drawing.SolidBrush(this.ForeColor))
+                    buffer.DrawString(lineString, this.Font, Enabled ? brush : DisabledBrush, 0, 0);
                 /* blit */
                 e.Graphics.DrawImage(bufferBmp, 0, 0);
             }

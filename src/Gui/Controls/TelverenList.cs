@@ -555,6 +555,8 @@ namespace Telveren.Gui.Controls
             Content.Controls.Remove(item);
 
             SortedGuiControls.Remove(item);
+            objectMapper.Remove(item);
+            UnHookEvents(item);
             FullRefresh();
         }
 
@@ -639,14 +641,14 @@ namespace Telveren.Gui.Controls
 
             try
             {
-                Content.Controls.Cast<Control>().Where(c => !c.IsDisposed).ToList();
+                toDispose = Content.Controls.Cast<Control>().Where(c => !c.IsDisposed).ToList();
             }
             catch (Exception e)
             {
                 Globals.Logger.LogException(e);
             }
 
-            foreach (TelverenControl c in Content.Controls)
+            foreach (TelverenControl c in toDispose)
             {
                 Telveren.Tools.MemoryTools.AddObjectToLeakTest(c, null);
                 UnHookEvents(c);
@@ -727,12 +729,7 @@ namespace Telveren.Gui.Controls
         {
             int min = int.MaxValue;
             TelverenControl check = null;
-            ypos -= Content.Location.Y;
-            ypos -= Location.Y;
-            if(Parent != null)
-            {
-                ypos -= Parent.Location.Y;
-            }
+            ypos = Content.PointToClient(new Point(0, ypos)).Y;
 
             foreach (var item in Content.Controls.OfType<TelverenControl>())
             {
@@ -941,7 +938,7 @@ namespace Telveren.Gui.Controls
                 }
                 else if (newY > ContentHeight - Height)
                 {
-                    newY = ContentHeight - Height;
+                    newY = Math.Max(0, ContentHeight - Height);
                     ScrolledDelta = 0;
                 }
 

@@ -104,7 +104,7 @@ namespace Telveren.Gui.Controls
             {
                 if (Owner.PerformClickEvent)
                 {
-                    if (Control.MousePosition.X - Location.X >= (Globals.NonClickAreaPercent * this.Width) / 100)
+                    if (PointToClient(Control.MousePosition).X >= (Globals.NonClickAreaPercent * this.Width) / 100)
                     {
                         ItemClick();
                     }

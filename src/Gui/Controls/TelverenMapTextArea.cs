@@ -65,7 +65,7 @@ namespace Telveren.Gui.Controls
                         {
                             if (value != null)
                             {
-                                ClassTools.SetProperty(PersistentObject, PropertyName, value);
+                                Value = value;
                                 Owner.SelectedItemsValue = Value;
                                 Refresh();
                             }

@@ -35,6 +35,7 @@ namespace Telveren.Gui.Controls
         public TelverenTextBox()
             : base()
         {
+            InitializeComponent();
             NullIfEmpty = false;
         }
         #endregion

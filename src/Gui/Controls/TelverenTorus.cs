@@ -225,6 +225,8 @@ namespace Telveren.Gui.Controls
         {
             this.Items.Remove(item);
             this.Content.Controls.Remove(item);
+            this.SortedGuiControls.Remove(item);
+            this.objectMapper.Remove(item);
         }
 
         public void Save()

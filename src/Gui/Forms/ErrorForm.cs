@@ -32,6 +32,7 @@ namespace Telveren.Gui.Forms
             form.detailsLabel.Text = ex.Message;
             form.Exception = ex;
             form.ShowDialog();
+            form.Dispose();
         }
 		
 		/// <summary>
@@ -46,6 +47,7 @@ namespace Telveren.Gui.Forms
             form.detailsLabel.Text = msg;
             form.Exception = null;
             form.ShowDialog();
+            form.Dispose();
         }		
 
 		/// <summary>

@@ -61,6 +61,7 @@ namespace Telveren.Gui.Forms
                 catch (Exception ex)
                 {
                     Globals.Logger.LogException(ex);
+                    _form = null;
                     Globals.HandleException(new System.Exception("Konnte " + Type.Name + " nicht laden.", ex));
                 }
             }

@@ -274,9 +274,8 @@ namespace Telveren.Gui.Styles
 
         #region private members
         /// <summary>
-        /// Styles keyed by "id" or "id.class", with "" for the global style. Every parse that
-        /// reaches the unstyled pass adds the "" entry, so parent links and the last fallback in
-        /// ApplyStyle rely on it.
+        /// Styles keyed by "id" or "id.class", with "" for the global style. Every parse adds the
+        /// "" entry first, so parent links and the last fallback in ApplyStyle rely on it.
         /// </summary>
         private Dictionary<string, CssStyle> _Styles = new Dictionary<string, CssStyle>();
         /// <summary>
@@ -426,6 +425,7 @@ namespace Telveren.Gui.Styles
         {
             if (Globals.DesignMode) return;
 
+            CreateStyleItems(string.Empty, string.Empty, new string[0]);
             string cssStyleSheet = Resources.LoadFile(Environment.StyleSheet, RESOURCE_NAMESPACE);
             // Drops whole lines that begin with '#', together with their line breaks, as comment
             // lines.
@@ -480,8 +480,7 @@ namespace Telveren.Gui.Styles
                 CreateStyleItems(identifier, styleName, pairs);
             }
 
-            // Whatever is left outside all blocks is parsed as the global style. This call always
-            // runs, so the "" entry exists whenever parsing gets this far.
+            // Whatever is left outside all blocks is parsed into the global style.
             string unstyledBody = Regex.Replace(cssStyleSheet, @"(?<id>(?<class>\w+\.|\w+)+)\{{1}(\n|\r|\r\n)(?<body>.*?)\}{1}", "",
                 RegexOptions.Compiled | RegexOptions.Singleline);
             CreateStyleItems(string.Empty, string.Empty, Regex.Split(unstyledBody, "[\r\n]+"));
@@ -578,7 +577,7 @@ namespace Telveren.Gui.Styles
                 {
                     try
                     {
-                        fontSize = float.Parse((string)fontProperties["FontSize"]);
+                        fontSize = float.Parse((string)fontProperties["FontSize"], System.Globalization.CultureInfo.InvariantCulture);
                     }
                     catch (Exception e)
                     {

@@ -146,7 +146,6 @@ namespace Telveren.Gui.Forms.Input
         {
             Globals.Loading = true;
             TelverenComboBoxOptionsForm form = new TelverenComboBoxOptionsForm();
-            form.InitializeComponent();
 
             List<object> tempList = new List<object>();
 

@@ -79,6 +79,7 @@ namespace Telveren.Gui.Forms.Popup
                     Globals.Logger.Debug("InformationPopup.ShowFuerDaniel Title:" + InformationPopup.title + " message: " + message + " Incoming title: " + title + " msg: " + msg);
                     if ((InformationPopup.title != title || message != msg) && thread != null)
                     {
+                        Thread old = thread;
                         if (popup != null && !popup.IsClosed && !popup.IsDisposed)
                         {
                             if (popup.InvokeRequired)
@@ -94,7 +95,8 @@ namespace Telveren.Gui.Forms.Popup
                                         Globals.Logger.LogException(ex);
                                     }
                                 }));
-                                Thread.Sleep(200);
+                                // the old popup's thread clears the shared fields when it ends
+                                old.Join();
                             }
                             else
                             {

@@ -98,13 +98,14 @@ namespace Telveren.Gui.Forms.Popup
 		{
 			ftitle = title;
 			fmsg = msg;
+			if (mRE_StopTestPopup == null) mRE_StopTestPopup = new ManualResetEvent(false);
+			mRE_StopTestPopup.Reset();
 
             thread = new System.Threading.Thread(new System.Threading.ThreadStart(Work));
             thread.Name = "StopPopup";
             thread.Start();
 
 			// Wait until thread signals "work done"
-			if (mRE_StopTestPopup == null) mRE_StopTestPopup = new ManualResetEvent(false);
 			mRE_StopTestPopup.WaitOne();
 		}
 

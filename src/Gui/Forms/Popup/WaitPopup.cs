@@ -43,7 +43,7 @@ namespace Telveren.Gui.Forms.Popup
         private static string _InfoText;
 
         /// <summary>
-        /// The synchronization object for <see cref="InfoText"/>.
+        /// The synchronization object for <see cref="InfoText"/> and for taking IsAsyncClosed.
         /// </summary>
         private static readonly object _InfoTextSyncObject = new object();
 
@@ -213,9 +213,14 @@ namespace Telveren.Gui.Forms.Popup
             {
                 // If a form from an earlier ShowPopup is still showing, this thread ends without
                 // creating another.
-                if (IsAsyncClosed)
+                bool wasClosed;
+                lock (_InfoTextSyncObject)
                 {
+                    wasClosed = IsAsyncClosed;
                     IsAsyncClosed = false;
+                }
+                if (wasClosed)
+                {
                         
                         // Disposes the form left from the previous run before replacing it.
                         if (AsyncForm != null)
@@ -238,7 +243,7 @@ namespace Telveren.Gui.Forms.Popup
                     {
                         AsyncForm.Tick();
                         Application.DoEvents();
-                        (new ManualResetEvent(false)).WaitOne(50);
+                        using (ManualResetEvent pause = new ManualResetEvent(false)) pause.WaitOne(50);
                     }
 
                     // IsAsyncClosed is reset whether Close succeeds or throws, so a later

@@ -43,7 +43,7 @@ namespace Telveren.Gui.Forms.Popup
         private static string _InfoText;
 
         /// <summary>
-        /// The synchronization object for <see cref="InfoText"/>.
+        /// The synchronization object for <see cref="InfoText"/> and for taking IsAsyncClosed.
         /// </summary>
         private static readonly object _InfoTextSyncObject = new object();
 
@@ -232,9 +232,14 @@ namespace Telveren.Gui.Forms.Popup
             {
                 // If a form from an earlier ShowPopup is still showing, this thread ends without
                 // creating another.
-                if (IsAsyncClosed)
+                bool wasClosed;
+                lock (_InfoTextSyncObject)
                 {
+                    wasClosed = IsAsyncClosed;
                     IsAsyncClosed = false;
+                }
+                if (wasClosed)
+                {
                         
                         if (AsyncForm != null)
                             AsyncForm.Dispose();
@@ -263,7 +268,7 @@ namespace Telveren.Gui.Forms.Popup
                         // loop.
                         Application.DoEvents();
                         
-                        (new ManualResetEvent(false)).WaitOne(50);
+                        using (ManualResetEvent pause = new ManualResetEvent(false)) pause.WaitOne(50);
                     }
 
                     // IsAsyncClosed is reset on success and on failure alike, so a later ShowPopup
