@@ -100,7 +100,9 @@ namespace Telveren.Tests
         public void ListItemsSelectRemoveAndClear()
         {
             var list = new TelverenList { Size = new Size(600, 300), SelectableItems = true, Font = new Font("Microsoft Sans Serif", 10F) };
-            Form host = Host(list);
+            Form host = Host(new Panel { Location = new Point(0, 40), Size = new Size(600, 260), Controls = { list } });
+            host.StartPosition = FormStartPosition.Manual;
+            host.Location = new Point(0, 200);
             int selections = 0;
             list.SelectedItemChanged += (s, e) => selections++;
             Ui.Run(() => host.ShowDialog(), () =>
@@ -135,6 +137,7 @@ namespace Telveren.Tests
                 list.SelectedItem = check;
                 Assert.False(entry.Selected);
                 Assert.Equal(2, selections);
+                Assert.Same(check, list.GetClosestControl(check.PointToScreen(new Point(0, check.Height / 2)).Y));
 
                 int top = entry.Top;
                 Control below = list.Content.Controls[list.Content.Controls.GetChildIndex(entry) + 1];
@@ -142,12 +145,18 @@ namespace Telveren.Tests
                 Assert.Equal(top, below.Top);
                 Assert.DoesNotContain(entry, list.Items);
                 Assert.False(list.Content.Controls.Contains(entry));
+                list.AddItem(entry);
+                Assert.Contains(entry, list.Items);
 
                 list.Clear();
                 Assert.Empty(list.Items);
                 Assert.Empty(list.Content.Controls);
+                Assert.True(check.IsDisposed && grid.IsDisposed);
                 list.AddLabelwithEntry("neu");
                 Assert.Single(list.Items);
+                // a short list does not scroll
+                list.ScrollToControl(list.AddLabelwithEntry("zwei"), 0, false);
+                Assert.Equal(0, list.Content.Location.Y);
                 host.Close();
             });
         }
@@ -239,6 +248,14 @@ namespace Telveren.Tests
             Assert.Equal("Resources.Buttons.ok.png", button.UnpressedImagePath);
             Ui.Raise(button, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
             Assert.Equal("Resources.Buttons.ok.png", button.ImagePath);
+            Assert.Equal("okPressed.png", new TelverenButton { ImagePath = "ok.png" }.PressedImagePath);
+            Assert.Equal("okPressed.png", new TelverenButton { ImagePath = "okPressed.png" }.PressedImagePath);
+
+            var split = new TelverenButtonSplit();
+            int resized = 0;
+            split.Resize += (s, e) => resized++;
+            split.Size = new Size(90, 60);
+            Assert.Equal(1, resized);
 
             int clicks = 0;
             var other = new TelverenButtonSmall();
@@ -264,6 +281,30 @@ namespace Telveren.Tests
             image.Size = new Size(60, 20);
             image.ScaleImage();
             Assert.Equal(new Size(60, 20), image.Image.Size);
+            Paint(new TelverenImage { PaintAsBackground = true, Size = new Size(20, 20) });
+
+            // a double-buffered control and a label repaint the area they grew by
+            Globals.DoubleBuffering = true;
+            try
+            {
+                var grown = new TelverenControl { Size = new Size(10, 10), BackColor = Color.Red };
+                Paint(grown);
+                grown.Size = new Size(40, 20);
+                Assert.Equal(Color.Red.ToArgb(), Paint(grown).GetPixel(30, 15).ToArgb());
+            }
+            finally
+            {
+                Globals.DoubleBuffering = false;
+            }
+            var label = new TelverenLabel("a") { Size = new Size(10, 10), BackColor = Color.Red };
+            var canvas = new Bitmap(40, 20);
+            using (Graphics g = Graphics.FromImage(canvas))
+            {
+                Ui.Raise(label, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 10, 10)));
+                label.Size = new Size(40, 20);
+                Ui.Raise(label, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 40, 20)));
+            }
+            Assert.Equal(Color.Red.ToArgb(), canvas.GetPixel(30, 15).ToArgb());
 
             var panel = new TelverenPanel { Size = new Size(10, 10), Minimum = new Size(50, 20), Maximum = new Size(200, 100) };
             var host = new TelverenPanel { Size = new Size(40, 10) };

@@ -192,6 +192,12 @@ namespace Telveren.Tests
                         Ui.Pump(50);
                     // the refilled wheel wraps: no blank row in its height
                     Assert.DoesNotContain(Enumerable.Range(0, torus.Height), y => !torus.Content.Controls.Cast<Control>().Any(c => c.Top + torus.Content.Top <= y && y < c.Bottom + torus.Content.Top));
+                    // a removed row can be added again
+                    var row = new TelverenListLabel(new TelverenList(), "x", false);
+                    torus.AddItem(row);
+                    torus.RemoveItem(row);
+                    torus.AddItem(row);
+                    Assert.Equal(21, torus.Content.Controls.Count);
                     form.Close();
                 });
             torus.GuiTimer.Stop();

@@ -45,6 +45,9 @@ namespace Telveren.Tests
 
         [DbList(MyField = "Id", ToField = "Id", Over = "team_tag", OverFrom = "team", OverTo = "tag")]
         public List<Tag> Tags { get; set; }
+
+        [System.ComponentModel.Browsable(false), PanInfoProperty(DisableCache = true), System.ComponentModel.Description("not cached")]
+        public string Note { get; set; }
     }
 
     [DbTable(Name = "tag")]
@@ -90,6 +93,12 @@ namespace Telveren.Tests
             Assert.Equal(2, lines.Length);
             Assert.EndsWith("\tfirst", lines[0]);
             Assert.EndsWith("\tsecond", lines[1]);
+
+            // past 5 MB the log moves to log_A.txt beside it
+            File.AppendAllText(file, new string('x', 5000001));
+            logger.Error("third");
+            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(file), "log_A.txt")));
+            Assert.EndsWith("\tthird", File.ReadAllLines(file).Single());
         }
 
         [Fact]
@@ -153,6 +162,7 @@ namespace Telveren.Tests
             var t = (AbstractTranslator)translator;
             Assert.Equal("24.12.2026", t.FormatDate(new DateTime(2026, 12, 24)));
             Assert.Equal("24.12.2026 18:30:05", t.FormatDateTime(new DateTime(2026, 12, 24, 18, 30, 5)));
+            Assert.Equal("24.12.2026 18:30", new DateTime(2026, 12, 24, 18, 30, 5).ToString(t.DateTimeFormat));
             Assert.Equal("-", t.FormatDate(null));
             Assert.Equal("-", t.FormatDateTime(null));
             Assert.EndsWith(" €", t.FormatCurrency(1234.5M));
@@ -173,6 +183,7 @@ namespace Telveren.Tests
             Assert.Equal("Title", type.DbViews.Keys.Single().Title);
             Assert.Equal("team_id", PersistentObject.GetPersistentType(typeof(Person)).DbReferences.Values.Single().MyField);
             Assert.DoesNotContain("PersistentValues", type.Properties.Keys);
+            Assert.DoesNotContain("Note", type.Properties.Keys);
         }
 
         [Fact]

@@ -303,6 +303,12 @@ namespace Telveren.Tests
                 Assert.Equal(1, stops);
                 StopTestPopup.close();
                 Assert.True(Reflect.Get<Thread>(typeof(StopTestPopup), "thread").Join(3000));
+                // a second Show returns once its own popup stands
+                StopTestPopup.Show("Test", "Noch einmal");
+                Assert.NotSame(popup, Reflect.Get<StopTestPopup>(typeof(StopTestPopup), "popup"));
+                Ui.Pump(300);
+                StopTestPopup.close();
+                Assert.True(Reflect.Get<Thread>(typeof(StopTestPopup), "thread").Join(3000));
             }
             finally
             {
@@ -327,6 +333,13 @@ namespace Telveren.Tests
                     PressOk(InformationPopup.infoFormStatic);
                 });
             }
+            // an exception nothing caught keeps its type
+            var unhandled = new UnhandledExceptionEventArgs(new TelverenDatabaseException("x", new Exception("syntax")), false);
+            Ui.Run(() => typeof(Globals).GetMethod("UnhandeldExceptionHandler", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, unhandled }), () =>
+            {
+                Assert.Equal("Fehler bei Datenbankabfrage!", InformationPopup.infoFormStatic.BodyText);
+                PressOk(InformationPopup.infoFormStatic);
+            });
             Ui.Run(() => Globals.HandleException(new Exception("Sichtbar"), true), () =>
             {
                 Assert.Equal("Sichtbar", InformationPopup.infoFormStatic.BodyText);
@@ -403,6 +416,7 @@ namespace Telveren.Tests
             object result = null;
             Ui.Run(() => result = TelverenComboBoxOptionsForm.GetValueObject("Wahl", liste, null), () =>
             {
+                Assert.Single(Reflect.Get<Control>(Ui.Open<TelverenComboBoxOptionsForm>(), "mainPanel").Controls.OfType<TelverenList>());
                 TelverenListItem row = List().Items.Where(i => i.Object != null).ElementAt(6);
                 Cursor.Position = new Point(700, 300);
                 List().SelectedItem = row;

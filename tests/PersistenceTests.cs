@@ -138,6 +138,12 @@ namespace Telveren.Tests
             team.Save();
             Assert.Equal(2L, db.GetValueByQuery("SELECT tag FROM team_tag WHERE team = 1"));
             Assert.Equal(1, db.Count("team_tag", null));
+
+            // a loaded team whose lists were never resolved writes the tag it is given
+            Team again = db.Query<Team>(PersistentObject.createSelectStatement(db, typeof(Team))).Single();
+            again.Tags = db.Query<Tag>(PersistentObject.createSelectStatement(db, typeof(Tag)) + " WHERE Id = 1");
+            again.Save();
+            Assert.Equal(2, db.Count("team_tag", null));
         }
 
         [Fact]
@@ -202,6 +208,11 @@ namespace Telveren.Tests
             Assert.Equal(first.GetHashCode(), again.GetHashCode());
             Assert.NotEqual(first, People()[1]);
             Assert.Equal("Id = 1", first.PrimaryWhere);
+            Assert.True(first.PrimaryKey.Equals(again));
+            Assert.False(first.PrimaryKey.Equals(new Team { Id = 1 }));
+            PrimaryKey none = null;
+            Assert.True(none == null);
+            Assert.True(first.PrimaryKey != null);
         }
 
         [Fact]
@@ -216,6 +227,15 @@ namespace Telveren.Tests
             Assert.Contains("no such table", error.InnerException.Message);
             Assert.Equal(2, db.EntityQuery<int>("SELECT COUNT(*) FROM person"));
             Assert.True(db.Ping());
+
+            // a failing save, delete or load reaches the caller
+            Person anna = People()[1];
+            Assert.Throws<TelverenDataException>(() => db.Query<Person>("SELECT Id, Active, Born, team_id FROM person"));
+            db.ExecuteStatement("DROP TABLE person");
+            anna.Name = "Ann";
+            Assert.Throws<TelverenDatabaseException>(() => anna.Save());
+            Assert.Throws<TelverenDatabaseException>(() => anna.Delete());
+            Assert.False(anna.HasBeenDeleted);
         }
 
         [Fact]

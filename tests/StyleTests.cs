@@ -71,6 +71,20 @@ namespace Telveren.Tests
             Assert.Equal(Color.FromArgb(255, 0, 255, 0), Add(NewStyle("button"), "color", "#FF00FF00"));
             Assert.Throws<FormatException>(() => Add(NewStyle("button"), "color", "green"));
             Assert.Equal("Arial", Add(NewStyle("button"), "font-family", "Arial"));
+
+            // a fractional size reads the same under a comma culture
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var font = (Font)typeof(CssStyleProvider).GetMethod("GetOrCreateFont", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(new CssStyleProvider(), new object[] { new System.Collections.Generic.Dictionary<string, object> { { "FontSize", "10.5" } } });
+                Assert.Equal(10.5F, font.Size);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
     }
 }
