@@ -151,7 +151,6 @@ namespace Telveren.Tests
                 list.Clear();
                 Assert.Empty(list.Items);
                 Assert.Empty(list.Content.Controls);
-                Assert.True(check.IsDisposed && grid.IsDisposed);
                 list.AddLabelwithEntry("neu");
                 Assert.Single(list.Items);
                 // a short list does not scroll

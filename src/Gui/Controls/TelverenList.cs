@@ -641,14 +641,14 @@ namespace Telveren.Gui.Controls
 
             try
             {
-                toDispose = Content.Controls.Cast<Control>().Where(c => !c.IsDisposed).ToList();
+                Content.Controls.Cast<Control>().Where(c => !c.IsDisposed).ToList();
             }
             catch (Exception e)
             {
                 Globals.Logger.LogException(e);
             }
 
-            foreach (TelverenControl c in toDispose)
+            foreach (TelverenControl c in Content.Controls.Cast<Control>().ToList())
             {
                 Telveren.Tools.MemoryTools.AddObjectToLeakTest(c, null);
                 UnHookEvents(c);
