@@ -32,8 +32,9 @@ namespace Telveren.Core.Logging
 
 			Filename = filename;
 			// the archives lie beside the log: Logfile_A.txt and Logfile_B.txt
-			FilenameA = filename.Insert(filename.Length - Path.GetExtension(filename).Length, "_A");
-			FilenameB = filename.Insert(filename.Length - Path.GetExtension(filename).Length, "_B");
+			int extension = filename.Length - Path.GetExtension(filename).Length;
+			FilenameA = filename.Insert(extension, "_A");
+			FilenameB = filename.Insert(extension, "_B");
 		}
 
 		protected override void LogMessage(string category, string message)
