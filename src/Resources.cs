@@ -31,19 +31,19 @@ namespace Telveren
         }
 
         public static void Save() {
-            System.Diagnostics.Process conv;
+            System.Diagnostics.Process process;
             if (!File.Exists(RegSaveFile)) {
                 CreateSaveFile();
             }
 
             // Polls every 10 ms until the tool exits, so the calling thread is blocked for the
             // whole save. The event is never set and only serves as the wait.
-            conv = System.Diagnostics.Process.Start("ndcucfg.exe","-c \"reg save\"");
-            while (!conv.HasExited) {
+            process = System.Diagnostics.Process.Start("ndcucfg.exe","-c \"reg save\"");
+            while (!process.HasExited) {
                 using (System.Threading.ManualResetEvent ev = new System.Threading.ManualResetEvent(false))
                     ev.WaitOne(10);
             }
-            conv.Dispose();
+            process.Dispose();
 
         }
     }

@@ -93,20 +93,20 @@ namespace Telveren.Core.Data
         /// Without a filter argument, Filter becomes an empty string rather than null, matching
         /// what a caller gets by passing an empty filter to the other constructor.
         /// </summary>
-        public DbViewRef(string title, string displayMemeber)
+        public DbViewRef(string title, string displayMember)
             : base(title)
         {
-            DisplayMember = displayMemeber;
+            DisplayMember = displayMember;
             Filter = "";
         }
         /// <summary>
         /// Passes the filter through unchanged, so a null argument leaves Filter null, unlike the
         /// two-argument form.
         /// </summary>
-        public DbViewRef(string title, string displayMemeber, string filter)
+        public DbViewRef(string title, string displayMember, string filter)
             : base(title)
         {
-            DisplayMember = displayMemeber;
+            DisplayMember = displayMember;
             Filter = filter;
         }
 
