@@ -28,7 +28,7 @@ namespace Telveren.Core.Data
 
         public static object GetValue(object refObj, string field)
         {
-            object myOut = null;
+            object value = null;
             string subField = null;
             string objField = null;
 
@@ -43,12 +43,12 @@ namespace Telveren.Core.Data
             {
                 if (Types[refObj.GetType()].Properties.ContainsKey(field))
                 {
-                    myOut = Types[refObj.GetType()].Properties[field].GetValue(refObj, null);
+                    value = Types[refObj.GetType()].Properties[field].GetValue(refObj, null);
                 }
                 else
                 {
                     Type t = refObj.GetType();
-                    myOut = null;
+                    value = null;
                     foreach (KeyValuePair<string, PropertyInfo> e in Types[t].Properties)
                     {
                         string name = e.Key;
@@ -56,21 +56,21 @@ namespace Telveren.Core.Data
 
                         if (name.ToLower() == field.ToLower())
                         {
-                            myOut = Types[t].Properties[name].GetValue(refObj, null);
+                            value = Types[t].Properties[name].GetValue(refObj, null);
                             break;
                         }
                         else if (Types[t].DbColumns.ContainsKey(info))
                         {
                             DbColumn column = Types[t].DbColumns[info];
                             if (column.Name != null && column.Name.ToLower() == field.ToLower())
-                                myOut = Types[t].Properties[name].GetValue(refObj, null);
+                                value = Types[t].Properties[name].GetValue(refObj, null);
                         }
                         else
                         {
                             if (objField != null && name.ToLower() == objField)
                             {
                                 object subObj = Types[t].Properties[name].GetValue(refObj, null);
-                                myOut = GetValue(subObj, subField);
+                                value = GetValue(subObj, subField);
                                 break;
                             }
 
@@ -80,9 +80,9 @@ namespace Telveren.Core.Data
                                 if (reference.MyField.ToLower() == field.ToLower())
                                 {
                                     if (((PersistentObject)refObj).PersistentValues.ContainsKey(field))
-                                        myOut = ((PersistentObject)refObj).PersistentValues[field];
+                                        value = ((PersistentObject)refObj).PersistentValues[field];
                                     else
-                                        myOut = null;
+                                        value = null;
                                     break;
                                 }
                             }
@@ -90,7 +90,7 @@ namespace Telveren.Core.Data
                     }
                 }
             }
-            return myOut;
+            return value;
         }
 
         public static bool operator == (PersistentObject o1, IPersistent o2)
@@ -552,10 +552,8 @@ namespace Telveren.Core.Data
                         IList newList = (IList)property.GetValue(this, null) ?? new List<object>();
                         IList saveList = new List<object>();
 
-                        foreach (Object o in newList)
+                        foreach (Object insert in newList)
                         {
-                            object insert = o;
-
                             if (!PersistentLists[list].Contains(insert))
                             {
                                 object myValue = PersistentValues[list.MyField];
@@ -569,10 +567,8 @@ namespace Telveren.Core.Data
 
                         if (PersistentLists!=null)
                         {
-                            foreach (Object o in PersistentLists[list])
+                            foreach (Object remove in PersistentLists[list])
                             {
-                                object remove = o;
-
                                 if (!newList.Contains(remove))
                                 {
                                     object myValue = PersistentValues[list.MyField];

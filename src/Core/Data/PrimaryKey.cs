@@ -101,7 +101,6 @@ namespace Telveren.Core.Data
 
                 if (m_Obj != null && !m_Obj.IsInitialized && m_Obj.HasGeneratedValue)
                 {
-                    bool isPersistent = m_Obj.IsPersistent;
                     if (m_Obj.HasGeneratedValue)
                     {
                         if (obj is PersistentObject)

@@ -85,7 +85,7 @@ namespace Telveren.Core.Logging
 				finally
 				{
 					if (writer != null)
-						((IDisposable)writer).Dispose();
+						writer.Dispose();
 				}
 			}
 		}
