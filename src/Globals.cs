@@ -54,7 +54,7 @@ namespace Telveren
 		public static bool LOGGING_Debug_Enabled = false;
 		public static bool LOGGING_Communication_Enabled = false;
 
-		private static readonly object isWaitActivSyncObject = new object();
+		private static readonly object isWaitActiveSyncObject = new object();
 		private static bool isWaitActive = false;
 
 	    public static string InstallDir
@@ -99,16 +99,14 @@ namespace Telveren
 	    {
 			get
 			{
-				bool isWaitActive = false;
-				lock (isWaitActivSyncObject)
+				lock (isWaitActiveSyncObject)
 				{
-					isWaitActive = Globals.isWaitActive;
+					return isWaitActive;
 				}
-				return isWaitActive;
 			}
 			set
 			{
-				lock (isWaitActivSyncObject)
+				lock (isWaitActiveSyncObject)
 				{
 					Globals.isWaitActive = value;
 				}
@@ -120,12 +118,12 @@ namespace Telveren
 			communicationSync = new object();
 			commReceiveAnalyseSync = new object();
 			Translator = new CheckTranslator();
-			Logger = new ConsoleLogger("System", 5);
+			Logger = new ConsoleLogger("System", LogLevel.Notice.Level);
 			TransparentColor = Color.FromArgb(255, 0, 255);
-			AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(UnhandeldExceptionHandler);
+			AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(UnhandledExceptionHandler);
 		}
 
-		private static void UnhandeldExceptionHandler(Object sender, UnhandledExceptionEventArgs e)
+		private static void UnhandledExceptionHandler(Object sender, UnhandledExceptionEventArgs e)
 		{
 			try
 			{

@@ -335,7 +335,7 @@ namespace Telveren.Tests
             }
             // an exception nothing caught keeps its type
             var unhandled = new UnhandledExceptionEventArgs(new TelverenDatabaseException("x", new Exception("syntax")), false);
-            Ui.Run(() => typeof(Globals).GetMethod("UnhandeldExceptionHandler", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, unhandled }), () =>
+            Ui.Run(() => typeof(Globals).GetMethod("UnhandledExceptionHandler", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { null, unhandled }), () =>
             {
                 Assert.Equal("Fehler bei Datenbankabfrage!", InformationPopup.infoFormStatic.BodyText);
                 PressOk(InformationPopup.infoFormStatic);

@@ -21,7 +21,7 @@ namespace Telveren.Core.Logging
         // ******************** Konstruktoren
         protected AbstractLogger()
         {
-            m_iLevel = 5;   // NOTICE
+            m_iLevel = LogLevel.Notice.Level;
             m_strName = "default";
         }
         protected AbstractLogger(string name, int level)
@@ -462,7 +462,7 @@ namespace Telveren.Core.Logging
 
         public virtual void Log(string category, string message, int level)
         {
-            if (level == 7 && !Globals.LOGGING_Debug_Enabled)
+            if (level == LogLevel.Debug.Level && !Globals.LOGGING_Debug_Enabled)
             {
                 System.Diagnostics.Debug.WriteLine(DateTime.Now.ToString() + " " + category + " : " + message);
                 return;

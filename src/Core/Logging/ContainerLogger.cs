@@ -15,7 +15,7 @@ namespace Telveren.Core.Logging
 
 		public override void Log(string category, string message, int level)
 		{
-			if (level == 7 && !Globals.LOGGING_Debug_Enabled)
+			if (level == LogLevel.Debug.Level && !Globals.LOGGING_Debug_Enabled)
 			{
 				System.Diagnostics.Debug.WriteLine(System.DateTime.Now.ToString() + " " + category + " : " + message);
 				return;
