@@ -29,12 +29,10 @@ namespace Telveren.Gui.Controls.Keyboard
 			var emptyPressedImage = Resources.GetImage("keyPressed.png", "Resources.Keyboard");
 			var emptyDisabledImage = Resources.GetImage("keyDisabled.png", "Resources.Keyboard");
 
-            ImageAttributes Watt = new ImageAttributes();
-            Rectangle R = new Rectangle(0, 0, DefaultSize.Width, DefaultSize.Height);
+            ImageAttributes attributes = new ImageAttributes();
+            Rectangle rect = new Rectangle(0, 0, DefaultSize.Width, DefaultSize.Height);
 
-			Watt.SetColorKey(Globals.TransparentColor, Globals.TransparentColor); // Transparent color mapping
-
-            R = new Rectangle(0, 0, DefaultSize.Width, DefaultSize.Height);
+			attributes.SetColorKey(Globals.TransparentColor, Globals.TransparentColor); // Transparent color mapping
 
 			DefaultImage = new Bitmap(DefaultSize.Width, DefaultSize.Height);
 			DefaultPressedImage = new Bitmap(DefaultSize.Width, DefaultSize.Height);
@@ -42,23 +40,23 @@ namespace Telveren.Gui.Controls.Keyboard
 
             using (Graphics g = Graphics.FromImage(DefaultImage))
             {
-				g.DrawImage(emptyImage, R, 0, 0, emptyImage.Width, 
-                    emptyImage.Height, GraphicsUnit.Pixel, Watt);
+				g.DrawImage(emptyImage, rect, 0, 0, emptyImage.Width, 
+                    emptyImage.Height, GraphicsUnit.Pixel, attributes);
             }
 
 			using (Graphics g = Graphics.FromImage(DefaultPressedImage))
 			{
-				g.DrawImage(emptyPressedImage, R, 0, 0, emptyPressedImage.Width,
-					emptyPressedImage.Height, GraphicsUnit.Pixel, Watt);
+				g.DrawImage(emptyPressedImage, rect, 0, 0, emptyPressedImage.Width,
+					emptyPressedImage.Height, GraphicsUnit.Pixel, attributes);
 			}
 
 			using (Graphics g = Graphics.FromImage(DefaultDisabledImage))
 			{
-				g.DrawImage(emptyDisabledImage, R, 0, 0, emptyDisabledImage.Width,
-					emptyDisabledImage.Height, GraphicsUnit.Pixel, Watt);
+				g.DrawImage(emptyDisabledImage, rect, 0, 0, emptyDisabledImage.Width,
+					emptyDisabledImage.Height, GraphicsUnit.Pixel, attributes);
 			}
 
-			Watt.Dispose();
+			attributes.Dispose();
         }
 
 		public string Value { get; set; }
@@ -232,12 +230,10 @@ namespace Telveren.Gui.Controls.Keyboard
 			var emptyPressedImage = Resources.GetImage(BaseImage.Substring(0, dotInd) + "Pressed" + BaseImage.Substring(dotInd), "Resources.Keyboard");
 			var emptyDisabledImage = Resources.GetImage(BaseImage.Substring(0, dotInd) + "Disabled" + BaseImage.Substring(dotInd), "Resources.Keyboard");
 
-			ImageAttributes Watt = new ImageAttributes();
-			Rectangle R = new Rectangle(0, 0, this.Width, this.Height);
+			ImageAttributes attributes = new ImageAttributes();
+			Rectangle rect = new Rectangle(0, 0, this.Width, this.Height);
 
-			Watt.SetColorKey(Globals.TransparentColor, Globals.TransparentColor); // Transparent color mapping
-
-			R = new Rectangle(0, 0, this.Width, this.Height);
+			attributes.SetColorKey(Globals.TransparentColor, Globals.TransparentColor); // Transparent color mapping
 
 			Image = new Bitmap(this.Width, this.Height);
 			PressedImage = new Bitmap(this.Width, this.Height);
@@ -245,26 +241,26 @@ namespace Telveren.Gui.Controls.Keyboard
 
 			using (Graphics g = Graphics.FromImage(Image))
 			{
-				g.DrawImage(emptyImage, R, 0, 0, emptyImage.Width,
-					emptyImage.Height, GraphicsUnit.Pixel, Watt);
+				g.DrawImage(emptyImage, rect, 0, 0, emptyImage.Width,
+					emptyImage.Height, GraphicsUnit.Pixel, attributes);
 			}
 
 			using (Graphics g = Graphics.FromImage(PressedImage))
 			{
-				g.DrawImage(emptyPressedImage, R, 0, 0, emptyPressedImage.Width,
-					emptyPressedImage.Height, GraphicsUnit.Pixel, Watt);
+				g.DrawImage(emptyPressedImage, rect, 0, 0, emptyPressedImage.Width,
+					emptyPressedImage.Height, GraphicsUnit.Pixel, attributes);
 			}
 
 			using (Graphics g = Graphics.FromImage(DisabledImage))
 			{
-				g.DrawImage(emptyDisabledImage, R, 0, 0, emptyDisabledImage.Width,
-					emptyDisabledImage.Height, GraphicsUnit.Pixel, Watt);
+				g.DrawImage(emptyDisabledImage, rect, 0, 0, emptyDisabledImage.Width,
+					emptyDisabledImage.Height, GraphicsUnit.Pixel, attributes);
 			}
 
             
 
 			DisplayImage = Image;
-			Watt.Dispose();
+			attributes.Dispose();
 		}
     }
 }

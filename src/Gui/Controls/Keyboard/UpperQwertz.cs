@@ -8,8 +8,8 @@ namespace Telveren.Gui.Controls.Keyboard
     /// </summary>
     public class UpperQwertz : Layout
     {
-        private static string kd;
-        public static string LayoutName { get => kd; set => kd = value; }
+        private static string layoutName;
+        public static string LayoutName { get => layoutName; set => layoutName = value; }
 
         static UpperQwertz()
         {

@@ -8,8 +8,8 @@ namespace Telveren.Gui.Controls.Keyboard
     /// </summary>
     public class UpperStableQwertz : Layout
     {
-        private static string kc;
-        public static string LayoutName { get => kc; set => kc = value; }
+        private static string layoutName;
+        public static string LayoutName { get => layoutName; set => layoutName = value; }
     
         static UpperStableQwertz()
         {

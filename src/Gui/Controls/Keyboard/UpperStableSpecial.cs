@@ -8,8 +8,8 @@ namespace Telveren.Gui.Controls.Keyboard
     /// </summary>
     public class UpperStableSpecial : Layout
     {
-        private static string kb;
-        public static string LayoutName { get => kb; set => kb = value; }
+        private static string layoutName;
+        public static string LayoutName { get => layoutName; set => layoutName = value; }
     
         static UpperStableSpecial()
         {
