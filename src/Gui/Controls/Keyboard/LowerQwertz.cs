@@ -60,11 +60,11 @@ namespace Telveren.Gui.Controls.Keyboard
             Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), "k"));
             Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), "l"));
 
-            Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), new Size(72, 56), "backKey.png", "", "{backspace}", DefaultExecutionTimer, null));
+            Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), new Size(buttonWidth, buttonHeight), "backKey.png", "", "{backspace}", DefaultExecutionTimer, null));
            
             cursorX = 4;
             cursorY += buttonHeight + seperatorY;
-            Buttons.Add(new SmoothButton(new Point(cursorX, cursorY), new Size(112, 56), "shiftInactiveKey.png", "", "{changeLayout(QWERTZ)}", DefaultExecutionTimer, null));
+            Buttons.Add(new SmoothButton(new Point(cursorX, cursorY), new Size(112, buttonHeight), "shiftInactiveKey.png", "", "{changeLayout(QWERTZ)}", DefaultExecutionTimer, null));
             Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + 112, cursorY), "y"));
             Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), "x"));
             Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), "c"));
@@ -72,16 +72,16 @@ namespace Telveren.Gui.Controls.Keyboard
             Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), "b"));
             Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), "n"));
             Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), "m"));
-            Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), new Size(112, 56), "enterKey.png", "", "{enter}", null, null));
+            Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), new Size(112, buttonHeight), "enterKey.png", "", "{enter}", null, null));
 
             cursorX = 4;
             cursorY += buttonHeight + seperatorY;
-            Buttons.Add(new SmoothButton(new Point(cursorX, cursorY), new Size(112, 56), "bigKey.png", "?123", "{changeLayout(special)}", null, new Font("Open Sans", 20, FontStyle.Regular)));
+            Buttons.Add(new SmoothButton(new Point(cursorX, cursorY), new Size(112, buttonHeight), "bigKey.png", "?123", "{changeLayout(special)}", null, new Font("Open Sans", 20, FontStyle.Regular)));
 
-            Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + 112, cursorY), new Size(392, 56),"spaceKey.png","", " ", null, null));
+            Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + 112, cursorY), new Size(392, buttonHeight),"spaceKey.png","", " ", null, null));
             Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + 392, cursorY), "."));
             Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), ","));
-            Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), new Size(112,56),"hideKey.png","","{hide}", null, null));
+            Buttons.Add(new SmoothButton(new Point(cursorX += seperatorX + buttonWidth, cursorY), new Size(112, buttonHeight),"hideKey.png","","{hide}", null, null));
             #endregion
 
             Dock = DockStyle.Bottom;

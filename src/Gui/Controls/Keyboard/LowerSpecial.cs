@@ -90,7 +90,7 @@ namespace Telveren.Gui.Controls.Keyboard
 
 
             //Letter -> Special Characters
-            SmoothButton special = new SmoothButton(new Point(widthUsed, heightUsed), new Size(112, 56), "bigKey.png", "1/2", null, null, new Font("Open Sans", 20f, FontStyle.Regular));
+            SmoothButton special = new SmoothButton(new Point(widthUsed, heightUsed), new Size(112, keyHeight), "bigKey.png", "1/2", null, null, new Font("Open Sans", 20f, FontStyle.Regular));
             Buttons.Add(special);
 
             Buttons.Add(new SmoothButton(new Point(widthUsed += xStep + 112, heightUsed), "="));
@@ -103,7 +103,7 @@ namespace Telveren.Gui.Controls.Keyboard
             Buttons.Add(new SmoothButton(new Point(widthUsed += xStep + keyWidth, heightUsed), "<"));
             Buttons.Add(new SmoothButton(new Point(widthUsed += xStep + keyWidth, heightUsed), ">"));
 
-            SmoothButton enter = new SmoothButton(new Point(widthUsed += xStep + keyWidth, heightUsed), new Size(112, 56), "enterKey.png", "", "{enter}", null, null);
+            SmoothButton enter = new SmoothButton(new Point(widthUsed += xStep + keyWidth, heightUsed), new Size(112, keyHeight), "enterKey.png", "", "{enter}", null, null);
             Buttons.Add(enter);
 
             //4. Zeile
@@ -114,17 +114,17 @@ namespace Telveren.Gui.Controls.Keyboard
 
 
             //Letter -> enUS   - Format hier beachten!
-            SmoothButton changerLetterToenUS = new SmoothButton(new Point(widthUsed, heightUsed), new Size(112, 56), "bigKey.png", "abc", "{changeLayout(qwertz)}", null, new Font("Open Sans", 20f, FontStyle.Regular));
+            SmoothButton changerLetterToenUS = new SmoothButton(new Point(widthUsed, heightUsed), new Size(112, keyHeight), "bigKey.png", "abc", "{changeLayout(qwertz)}", null, new Font("Open Sans", 20f, FontStyle.Regular));
             Buttons.Add(changerLetterToenUS);
 
             //Space
-            SmoothButton space = new SmoothButton(new Point(widthUsed += xStep + 112, heightUsed), new Size(392, 56), "spaceKey.png", "", " ", null, null);
+            SmoothButton space = new SmoothButton(new Point(widthUsed += xStep + 112, heightUsed), new Size(392, keyHeight), "spaceKey.png", "", " ", null, null);
             Buttons.Add(space);
 
             Buttons.Add(new SmoothButton(new Point(widthUsed += xStep + 392, heightUsed), "."));
             Buttons.Add(new SmoothButton(new Point(widthUsed += xStep + keyWidth, heightUsed), ","));
 
-            SmoothButton hideKeyboard = new SmoothButton(new Point(widthUsed += xStep + keyWidth, heightUsed), new Size(112, 56), "hideKey.png", "", "{hide}", null, null);
+            SmoothButton hideKeyboard = new SmoothButton(new Point(widthUsed += xStep + keyWidth, heightUsed), new Size(112, keyHeight), "hideKey.png", "", "{hide}", null, null);
 
             Buttons.Add(hideKeyboard);
 

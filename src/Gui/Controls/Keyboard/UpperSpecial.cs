@@ -68,13 +68,13 @@ namespace Telveren.Gui.Controls.Keyboard
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), ":"));
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), ";"));
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), "©"));
-            Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), new Size(72, 56), "backKey.png", "", "{backspace}", DefaultExecutionTimer));
+            Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), new Size(buttonWidth, buttonHeight), "backKey.png", "", "{backspace}", DefaultExecutionTimer));
 
 
             xPos = 4;
             yPos = yPos + buttonHeight + buttonSpaceVertical;
 
-            Buttons.Add(new SmoothButton(new Point(xPos, yPos), new Size(112, 56), "bigKey.png", "1/2", null, null, new Font("Open Sans", 20, FontStyle.Regular)));
+            Buttons.Add(new SmoothButton(new Point(xPos, yPos), new Size(112, buttonHeight), "bigKey.png", "1/2", null, null, new Font("Open Sans", 20, FontStyle.Regular)));
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + 112), yPos), "="));
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), "{"));
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), "}"));
@@ -82,16 +82,16 @@ namespace Telveren.Gui.Controls.Keyboard
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), "]"));
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), "<"));
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), ">"));
-            Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), new Size(112, 56), "enterKey.png", "", "{enter}"));
+            Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), new Size(112, buttonHeight), "enterKey.png", "", "{enter}"));
 
             xPos = 4;
             yPos = yPos + buttonHeight + buttonSpaceVertical;
 
-            Buttons.Add(new SmoothButton(new Point(xPos, yPos), new Size(112, 56), "bigKey.png", "ABC", "{changeLayout(QWERTZ)}", null, new Font("Open Sans", 20, FontStyle.Regular)));
-            Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + 112), yPos), new Size(392, 56), "spaceKey.png", "", " "));
+            Buttons.Add(new SmoothButton(new Point(xPos, yPos), new Size(112, buttonHeight), "bigKey.png", "ABC", "{changeLayout(QWERTZ)}", null, new Font("Open Sans", 20, FontStyle.Regular)));
+            Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + 112), yPos), new Size(392, buttonHeight), "spaceKey.png", "", " "));
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + 392), yPos), "."));
             Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), ","));
-            Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), new Size(112, 56), "hideKey.png", "", "{hide}"));
+            Buttons.Add(new SmoothButton(new Point(xPos += (buttonSpaceHorizontalSmall + buttonWidth), yPos), new Size(112, buttonHeight), "hideKey.png", "", "{hide}"));
 
             Dock = DockStyle.Bottom;
             Draw();
