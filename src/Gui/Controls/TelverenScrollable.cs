@@ -190,20 +190,14 @@ namespace Telveren.Gui.Controls
                         if (tavg != 0)
                         {
 
-                            float i;
-                            float f;
+                            float slopeX;
+                            float slopeY;
 
-                            i = ((float)(n * txsum - tsum * xsum)) / (n * ts2sum - tsum * tsum);
-                            f = ((float)(n * tysum - tsum * ysum)) / (n * ts2sum - tsum * tsum);
-
-                            float p;
-
-                            p = xavg - i / tavg;
-                            float t;
-                            t = yavg - f / tavg;
+                            slopeX = ((float)(n * txsum - tsum * xsum)) / (n * ts2sum - tsum * tsum);
+                            slopeY = ((float)(n * tysum - tsum * ysum)) / (n * ts2sum - tsum * tsum);
 
 
-                            result = new Point(-Convert.ToInt32(timestamp * i), -Convert.ToInt32(timestamp * f));
+                            result = new Point(-Convert.ToInt32(timestamp * slopeX), -Convert.ToInt32(timestamp * slopeY));
                         }
                     }
                 }
@@ -326,12 +320,12 @@ namespace Telveren.Gui.Controls
 
         private void RemoveEvent(Control control, string EventName)
         {
-            FieldInfo f;
-            FieldInfo[] u = control.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+            FieldInfo field;
+            FieldInfo[] fields = control.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
 
-            foreach (FieldInfo current in u)
+            foreach (FieldInfo current in fields)
             {
-                f = current;
+                field = current;
             }
 
             EventInfo eventInfo = control.GetType().GetEvent("Click", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
