@@ -398,7 +398,7 @@ namespace Telveren.Gui.Controls {
 
 				Image image = null;
 
-				Bitmap newImage = null; ;
+				Bitmap newImage = null;
 				
 				if (Target == this) {
 					Target.TargetLocation = new Point(0, 0);
@@ -471,15 +471,15 @@ namespace Telveren.Gui.Controls {
 							float sin = (float)Math.Sin(radians);
 							float cos = (float)Math.Cos(radians);
 
-							float distance = (float)sin * (height - (BorderTop + BorderBottom)) + cos * (width - (BorderLeft + BorderRight));
+							float distance = sin * (height - (BorderTop + BorderBottom)) + cos * (width - (BorderLeft + BorderRight));
 
 							int cR = color1.R;
 							int cG = color1.G;
 							int cB = color1.B;
 
-							float R = (float)(color2.R - cR) / (float)distance;
-							float G = (float)(color2.G - cG) / (float)distance;
-							float B = (float)(color2.B - cB) / (float)distance;
+							float R = (float)(color2.R - cR) / distance;
+							float G = (float)(color2.G - cG) / distance;
+							float B = (float)(color2.B - cB) / distance;
 
 							float value = 0;
 

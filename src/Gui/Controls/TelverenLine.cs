@@ -16,7 +16,7 @@ namespace Telveren.Gui.Controls
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (object)components != null)
+            if (disposing && components != null)
             {
                 components.Dispose();
             }

@@ -76,7 +76,7 @@ namespace Telveren.Gui.Controls
         {
             try
             {
-                this.Value = (object)TelverenComboBoxOptionsForm.GetValue<T>(
+                this.Value = TelverenComboBoxOptionsForm.GetValue<T>(
                     "Auswahl",
                     ValueList,
                     (T)this.Value,
