@@ -6,16 +6,16 @@ namespace Telveren.Gui.Forms
     {
         public string Ident;
 
-        private System.Type mk;
+        private System.Type type;
         public System.Type Type
         {
             get
             {
-                return mk;
+                return type;
             }
             set
             {
-                mk = value;
+                type = value;
             }
         }
 

@@ -218,17 +218,17 @@ namespace Telveren.Gui.Forms.Popup
 
         #region Eigenschaften - Properties
 
-        private bool ml = false;
+        private bool isClosed = false;
 
         public bool IsClosed
         {
             get
             {
-                return ml;
+                return isClosed;
             }
             set
             {
-                ml = value;
+                isClosed = value;
             }
         }
         #endregion
