@@ -29,14 +29,11 @@ namespace Telveren.Gui.Forms
 			{
 				string datum = DateTime.Now.ToString("dd.MM.yyyy");
 
-				TelverenLabel timeControl = this.timeLabel;
-				TelverenLabel dateControl = this.dateLabel;
-
-				if (timeControl != null)	
-					timeControl.Text = DateTime.Now.ToString("HH:mm:ss");
+				if (this.timeLabel != null)	
+					this.timeLabel.Text = DateTime.Now.ToString("HH:mm:ss");
 	
-				if ((dateControl != null) && (datum != dateControl.Text))
-					dateControl.Text = datum;
+				if ((this.dateLabel != null) && (datum != this.dateLabel.Text))
+					this.dateLabel.Text = datum;
 
 				if (this.labelOem != null)
 					this.labelOem.Text = Globals.Translator._(DeviceName);

@@ -149,7 +149,6 @@ namespace Telveren.Gui.Forms.Input
 
             List<object> tempList = new List<object>();
 
-            TelverenList tempRadioList = new TelverenList();
             object returnValue = selected;
             // Replaces a missing or disposed list and empties a filled one; any exception here is
             // logged and setup goes on.
@@ -405,7 +404,7 @@ namespace Telveren.Gui.Forms.Input
         void TelverenComboBoxOptionsForm_KeyPress(object sender, KeyPressEventArgs e)
         {
             // Return, line feed and code 19 confirm only with a row selected; code 14 or 'n' pages
-            // forward, code 16, 'v' or 'p' pages back, code 27 cancels.
+            // forward, code 16, 'v' or 'p' pages back, Escape cancels.
             if (e.KeyChar == '\r' || e.KeyChar == '\n' || e.KeyChar == (char)19)
             {
                 if (radioList.SelectedItem != null)
@@ -421,7 +420,7 @@ namespace Telveren.Gui.Forms.Input
             {
                 prevButton_Click(sender, e);
             }
-            else if (e.KeyChar == (char)27)
+            else if (e.KeyChar == (char)Keys.Escape)
             {
                 backButton_Click(sender, e);
             }

@@ -49,7 +49,7 @@ namespace Telveren.Gui.Forms.Popup
 
 		void StopTestPopup_KeyPress(object sender, KeyPressEventArgs e)
 		{
-			if (e.KeyChar == 27)
+			if (e.KeyChar == (char)Keys.Escape)
 			{
 				this.stopTelverenButton_Click(sender, e);
 			}
