@@ -447,26 +447,25 @@ namespace Telveren.Gui.Controls {
 						}
 						if(BackColor2 != null) {
 					
-							int a = angle;
-							bool back = a <= 90 || a >= 270;
+							bool back = angle <= 90 || angle >= 270;
 
 							Color color1 = BackColor;
 							Color color2 = BackColor2.Value;
 
-							int aa = a;
-							if(aa >= 180) {
+							int reducedAngle = angle;
+							if(reducedAngle >= 180) {
 								color2 = BackColor;
 								color1 = BackColor2.Value;
-								aa -= 180;
-								if(aa >= 90) {
-									aa = 90 - (aa - 90);
+								reducedAngle -= 180;
+								if(reducedAngle >= 90) {
+									reducedAngle = 90 - (reducedAngle - 90);
 								}
 								back = !back;
-							} else if(aa >= 90) {
-								aa = 90 - (aa - 90);
+							} else if(reducedAngle >= 90) {
+								reducedAngle = 90 - (reducedAngle - 90);
 							}
 
-							double radians = (double)aa * (Math.PI / 180);
+							double radians = reducedAngle * (Math.PI / 180);
 
 							float sin = (float)Math.Sin(radians);
 							float cos = (float)Math.Cos(radians);

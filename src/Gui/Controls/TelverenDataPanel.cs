@@ -26,8 +26,7 @@ namespace Telveren.Gui.Controls
             get
             {
                 List<IDataMapper> dataMappings = new List<IDataMapper>();
-                var x = GetAllSubControls(this);
-                foreach (Control c in x)
+                foreach (Control c in GetAllSubControls(this))
                 {
                     if (c is IDataMapper)
                     {

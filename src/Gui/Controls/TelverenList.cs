@@ -1009,10 +1009,10 @@ namespace Telveren.Gui.Controls
             }
         }
 
-        TelverenControl MaxControl { get { var c = SortedGuiControls.Last == null ? null : SortedGuiControls.Last.Value; return c != null ?  c: null; } }
+        TelverenControl MaxControl { get { return SortedGuiControls.Last == null ? null : SortedGuiControls.Last.Value; } }
         int MaxContentPosition { get { return MaxControl == null ? 0 : MaxControl.Location.Y + MaxControl.Height; } }
 
-        TelverenControl MinControl { get { var c = SortedGuiControls.First == null ? null : SortedGuiControls.First.Value; return c != null ? c : null; } }
+        TelverenControl MinControl { get { return SortedGuiControls.First == null ? null : SortedGuiControls.First.Value; } }
         int MinContentPosition { get { return MinControl == null ? 0 : MinControl.Location.Y; } }
     }
 }

@@ -424,12 +424,12 @@ namespace Telveren.Gui.Controls
                 {
                     int x = (step + 1) * 1000 / Steps;
 
-                    Point fo = new Point(difToPosition.X * x / 1000,
+                    Point offset = new Point(difToPosition.X * x / 1000,
                             difToPosition.Y * x / 1000);
 
 
-                    ScrollPosition = new Point(fo.X - lastPosition.X, fo.Y - lastPosition.Y);
-                    lastPosition = fo;
+                    ScrollPosition = new Point(offset.X - lastPosition.X, offset.Y - lastPosition.Y);
+                    lastPosition = offset;
                 }
             }
 
